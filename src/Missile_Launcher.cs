@@ -1,0 +1,146 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Lock-on missile launcher. Holding key 1 collects targets through Camera_aim; releasing it fires
+/// one missile per locked target.
+/// </summary>
+public class Missile_Launcher : MonoBehaviour
+{
+    private Player player_sc;
+    private GameObject target_obj;
+    private Camera_aim camera_aim_script;
+    public GameObject missile_prefab;
+    public float cost = 200f;
+    private float t;
+    private Vector3 offset;
+    public float shot_time;
+    private float n;
+    private float shot_span = 0.05f;
+    public bool can_shot = true;
+    private int number_of_bullets = 8;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        player_sc = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+        camera_aim_script = Camera.main.GetComponent<Camera_aim>();
+    }
+
+    void FixedUpdate()
+    {
+        target_obj = camera_aim_script.target_object;
+
+        // While either this launcher or the player cannot shoot, the lock-on list is cleared every
+        // physics step.
+        if(can_shot == true && player_sc.can_shot == true)
+        {
+            // GetKeyDown and GetKeyUp read in FixedUpdate can miss presses that fall between
+            // physics steps; the check below releases multi mode anyway once the key is no longer
+            // held.
+            if(Input.GetKeyDown(KeyCode.Alpha1))
+            {
+                camera_aim_script.multi_mode = true;
+            }
+
+            if(Input.GetKeyUp(KeyCode.Alpha1))
+            {
+                camera_aim_script.multi_mode = false;
+                StartCoroutine(Multishot());
+            }
+        }
+        else
+        {
+            camera_aim_script.ResetList();
+        }
+        
+
+        //multi_modeの取消判定
+        if(camera_aim_script.multi_mode == true)
+        {
+            if(!Input.GetKey(KeyCode.Alpha1))
+            {
+                camera_aim_script.multi_mode = false;
+                StartCoroutine(Multishot());
+            }
+        }
+
+        // Right click cancels the lock-on without firing.
+        if(Input.GetMouseButtonDown(1))
+        {
+            camera_aim_script.multi_mode = false;
+            camera_aim_script.ResetList();
+        }
+        
+
+
+        
+    
+    }
+
+    //コルーチンShot()は11月14日をもって使用を取りやめています
+    private IEnumerator Shot()
+    {
+        can_shot = false;
+        player_sc.amount_fragments -= cost;
+        number_of_bullets = 8;
+        while(number_of_bullets > 0)
+        {
+            GameObject m = Instantiate(missile_prefab, transform.position, this.transform.rotation);
+            m.GetComponent<Missile01>().target_obj = target_obj;
+            yield return new WaitForSeconds(shot_span);
+            number_of_bullets--;
+        }
+
+        can_shot = true;
+    }
+
+    /// <summary>
+    /// Fires missiles at the locked targets in turn, 0.05 seconds apart, charging cost for each one
+    /// and driving shot_time from 1 down towards 0 for the gauge.
+    /// </summary>
+    private IEnumerator Multishot()
+    {
+        can_shot = false;
+
+        List<GameObject> targets = new List<GameObject>();
+
+        // Targets are copied first so the lock-on list can change while the coroutine waits.
+        foreach(GameObject m in camera_aim_script.lockon_objects)
+        {
+            targets.Add(m);
+        }
+
+        float total_time = targets.Count;
+        // Each shot removes an equal share of the gauge, e.g. 4 targets remove 0.25 each. With no
+        // targets this is 1/0, which gives Infinity, but the loop never runs.
+        float t = 1 / total_time;
+        shot_time = 1f;
+
+        foreach(GameObject m in targets)
+        {
+            // Needs strictly more fragments than the cost; targets that cannot be paid for are
+            // skipped with no wait between them.
+            if(player_sc.amount_fragments > cost)
+            {
+                GameObject missile = Instantiate(missile_prefab, transform.position, this.transform.rotation);
+                player_sc.amount_fragments -= cost;
+                missile.GetComponent<Missile01>().target_obj = m;
+
+                shot_time -= t;
+                yield return new WaitForSeconds(shot_span);
+            }
+        }
+
+        camera_aim_script.ResetList();
+
+        shot_time = 0f;
+        can_shot = true;
+    }
+
+    private IEnumerator wait_a_minuit()
+    {
+        yield return new WaitForSeconds(0.1f);
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Ring blade thrower that alternates between the two offset points on each throw, at 100 fragments
+/// and 0.8 seconds per throw.
+/// </summary>
+public class Use_ringblade : MonoBehaviour
+{
+    private GameObject player;
+    private Player player_sc;
+    private int n;
+    public GameObject[] offsets;
+    public GameObject ringblade_prefab;
+    private float t;
+    private float throw_span = 0.8f;
+    public float shot_time;
+
+    public bool can_shot = true;
+    // Start is called before the first frame update
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player");
+        player_sc = player.transform.GetComponent<Player>();
+    }
+
+    void FixedUpdate()
+    {
+        t -= Time.deltaTime;
+        
+        if(t < 0)
+        {
+            can_shot = true;
+
+        
+            // Needs strictly more than 100 fragments, although a throw subtracts exactly 100.
+            if(Input.GetKeyDown(KeyCode.Alpha2) && player_sc.can_shot == true && player_sc.amount_fragments > 100)
+            {
+                // offsets must hold at least two entries; n switches between index 0 and 1.
+                if(n == 0)
+                {
+                    GameObject ring = Instantiate(ringblade_prefab, offsets[0].transform.position, offsets[0].transform.rotation);
+                    player_sc.amount_fragments -= 100f;
+                    n = 1;
+                    t = throw_span;
+                }
+                else
+                {
+                    GameObject ring = Instantiate(ringblade_prefab, offsets[1].transform.position, offsets[1].transform.rotation);
+                    player_sc.amount_fragments -= 100f;
+                    n = 0;
+                    t = throw_span;
+                }
+            }
+        }
+        else
+        {
+            can_shot = false;
+            // Gauge fill goes from 1 right after a throw down to 0.
+            shot_time = t / throw_span;
+        }
+        
+    }
+}
