@@ -1,0 +1,43 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a fresh scene, with repeatable draws and run totals at zero.</summary>
+public abstract class Stage
+{
+    protected Stage()
+    {
+        Engine.Reset();
+        Random.InitState(7);
+        Manager.total_time = Manager.total_fragments = Manager.total_damege = 0;
+    }
+
+    /// <summary>Builds a scene as the example does and runs its first frame.</summary>
+    protected static void Load(string scene)
+    {
+        new Scenes();
+        SceneManager.LoadScene(scene);
+        Engine.Frame(0);
+        Engine.Frame(0.02f);
+    }
+
+    /// <summary>Frames of one fixed step each.</summary>
+    protected static void Run(float seconds)
+    {
+        for (int i = 0; i < System.Math.Round(seconds / 0.02f); i++) Engine.Frame(0.02f);
+    }
+
+    protected static void Tap(KeyCode key)
+    {
+        Input.Press(key);
+        Engine.Frame(0.02f);
+        Input.Release(key);
+    }
+
+    protected static T Get<T>(string name) where T : class => GameObject.Find(name).GetComponent<T>();
+
+    protected static object Field(object target, string name) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+}
