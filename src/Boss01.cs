@@ -33,8 +33,9 @@ public class Boss01 : MonoBehaviour
         // 70% chance each fixed step. From 10 gunbits on, a tackle never triggers.
         probability_of_gunbit = gunbits*0.1f;
         
-        // The trigger is set again on every fixed step while can_decision is true. StartTackle
-        // clears the flag and EndTackle restores it.
+        // While can_decision is true, each fixed step either sets the tackle trigger (rand above
+        // probability_of_gunbit) or starts the gunbit attack, which clears the flag until it ends.
+        // StartTackle clears the flag and EndTackle restores it.
         if(can_decision)
         {
             count_debug++;
@@ -44,7 +45,11 @@ public class Boss01 : MonoBehaviour
             {
                 Debug.Log("Tackle " + count_debug);
                 animator.SetTrigger("tackle_trigger");
-            }       
+            }
+            else
+            {
+                StartCoroutine(Gunbit_Attack_01());
+            }
         }
         
     }

@@ -14,14 +14,27 @@ public abstract class Stage
         Manager.total_time = Manager.total_fragments = Manager.total_damege = 0;
     }
 
-    /// <summary>Builds a scene as the example does and runs its first frame.</summary>
-    protected static void Load(string scene)
+    /// <summary>Builds a scene as the example does, before any of its scripts start.</summary>
+    protected static void Build(string scene)
     {
         new Scenes();
         SceneManager.LoadScene(scene);
         Engine.Frame(0);
+    }
+
+    /// <summary>Builds a scene and runs its first frame.</summary>
+    protected static void Load(string scene)
+    {
+        Build(scene);
         Engine.Frame(0.02f);
     }
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected static Player Player => Get<Player>("Player");
+
+    protected static T Spawn<T>(T prefab, Vector3 position, Vector3 target) where T : Object =>
+        Object.Instantiate(prefab, position, Quaternion.LookRotation(target - position));
 
     /// <summary>Frames of one fixed step each.</summary>
     protected static void Run(float seconds)
@@ -35,6 +48,8 @@ public abstract class Stage
         Engine.Frame(0.02f);
         Input.Release(key);
     }
+
+    protected static void Click(string button) => Get<UnityEngine.UI.Button>(button).onClick.Invoke();
 
     protected static T Get<T>(string name) where T : class => GameObject.Find(name).GetComponent<T>();
 
