@@ -1,0 +1,354 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 9 to 18: lock-on, aiming, guns, bullets, grenade, sword, missiles, ring and mega blades, skill HUD.</summary>
+public class WeaponTests : Stage
+{
+    static Camera_aim Aim => Get<Camera_aim>("Main Camera");
+    static Enemy_common Turret => Get<Enemy_common>("Turret");
+
+    static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
+
+    static void Move(string name, Vector3 position) => Find(name).transform.position = position;
+
+    [Fact]
+    public void Lock_on_picks_the_enemy_nearest_the_screen_centre_and_marks_it()
+    {
+        Load("stage01");
+        Move("Drone", new Vector3(3, 3.5f, 40));
+        Run(0.04f);
+        Assert.Same(Find("Drone"), Aim.target_object);
+        Assert.NotNull(Find("Marker"));
+        Input.Press(KeyCode.Mouse1);
+        Run(0.04f);
+        Assert.Null(Find("Marker"));
+        Assert.Same(Find("Drone"), Aim.target_object);
+    }
+
+    [Fact]
+    public void Lock_on_leaves_out_enemies_outside_the_circle_behind_the_camera_or_dead()
+    {
+        Load("stage01");
+        Move("Drone", new Vector3(100, 3, 40));
+        Move("Turret", new Vector3(0, 1, -30));
+        Run(0.04f);
+        Assert.Null(Aim.target_object);
+        Turret.hp = 0;
+        Run(0.04f);
+        Assert.DoesNotContain(Find("Turret"), Aim.enemy_list);
+    }
+
+    [Fact]
+    public void Line_of_sight_is_the_rays_hit_or_a_far_point()
+    {
+        Load("stage01");
+        Assert.Equal(100000, Vector3.Distance(Camera.main.transform.position, Aim.Line_of_sight()), 0);
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(1, 3.5f, 20);
+        wall.AddComponent<BoxCollider>().size = new Vector3(4, 4, 2);
+        Assert.Equal(19, Aim.Line_of_sight().z, 3);
+    }
+
+    [Fact]
+    public void Lead_is_velocity_times_distance_plus_a_tenth_over_bullet_speed()
+    {
+        Load("stage01");
+        var shooter = new GameObject("Shooter");
+        var target = new GameObject("Target");
+        target.transform.position = new Vector3(0, 0, 60);
+        var body = target.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.velocity = new Vector3(25, 0, 0);
+        var lead = shooter.AddComponent<Deviation_shot>();
+        lead.Set_parameter(shooter, target, 60);
+        Run(0.2f);
+        var previous = target.transform.position - body.velocity * 0.02f;
+        var expected = previous + body.velocity * (Vector3.Distance(Vector3.zero, previous) * 1.1f / 60);
+        Assert.True(Vector3.Distance(expected, lead.after_position) < 0.01f);
+    }
+
+    [Fact]
+    public void Arm_and_right_hand_aim_at_the_target_or_the_line_of_sight()
+    {
+        Load("stage01");
+        Run(0.04f);
+        var hand = Find("Right hand").transform;
+        Assert.True(Vector3.Dot(hand.up, (Find("Turret").transform.position - hand.position).normalized) > 0.999f);
+        var holder = new GameObject("Holder").AddComponent<RightHand>();
+        Run(0.04f);
+        Assert.True(Vector3.Dot(holder.transform.forward, Find("Turret").transform.position.normalized) > 0.999f);
+        Input.Press(KeyCode.Mouse1);
+        Run(0.04f);
+        Assert.True(Vector3.Dot(hand.up, (Aim.Line_of_sight() - hand.position).normalized) > 0.999f);
+    }
+
+    [Fact]
+    public void Machinegun_fires_every_interval_while_held()
+    {
+        Load("stage01");
+        Move("Turret", new Vector3(500, 1, 0));
+        Input.Press(KeyCode.Mouse0);
+        Run(1);
+        Assert.Equal(7, Count("Bullet(Clone)"));
+    }
+
+    [Fact]
+    public void Guns_hold_fire_while_the_creation_menu_or_the_pause_is_open()
+    {
+        Load("stage01");
+        Move("Turret", new Vector3(500, 1, 0));
+        Tap(KeyCode.Q);
+        Input.Press(KeyCode.Mouse0);
+        Run(0.5f);
+        Input.Release(KeyCode.Mouse0);
+        Tap(KeyCode.Q);
+        Tap(KeyCode.Escape);
+        Input.Press(KeyCode.Mouse0);
+        Run(0.5f);
+        Assert.Equal(0, Count("Bullet(Clone)"));
+    }
+
+    [Fact]
+    public void Second_gun_fires_every_three_tenths_and_at_once_on_a_new_press()
+    {
+        Load("stage01");
+        var shot = Engine.MakePrefab(new GameObject("Shot"));
+        var gun = new GameObject("Gun02");
+        new GameObject("muzzle").transform.parent = gun.transform;
+        var gun02 = gun.AddComponent<Gun02t>();
+        gun02.bullet_prefab = shot;
+        gun02.debug_pyramid = new GameObject("Pyramid");
+        Input.Press(KeyCode.Mouse0);
+        Run(1);
+        Assert.Equal(4, Count("Shot(Clone)"));
+        Input.Release(KeyCode.Mouse0);
+        Run(0.04f);
+        Input.Press(KeyCode.Mouse0);
+        Run(0.02f);
+        Assert.Equal(5, Count("Shot(Clone)"));
+    }
+
+    [Fact]
+    public void Bullet_hurts_the_enemy_pays_fragments_spawns_effects_and_goes()
+    {
+        Load("stage01");
+        var bullet = Spawn(Get<Gun01>("machinegun").bullet_prefab, new Vector3(0, 1, 26), new Vector3(0, 1, 30));
+        Run(0.1f);
+        Assert.Equal(950, Turret.hp);
+        Assert.Equal(10, Player.amount_fragments);
+        Assert.Equal(10, Manager.total_fragments);
+        Assert.Equal(1, Count("Hit effect(Clone)"));
+        Assert.Equal(1, Count("Fragments effect(Clone)"));
+        Assert.True(bullet == null);
+    }
+
+    [Fact]
+    public void Bullets_skip_dying_enemies_pass_when_piercing_and_stop_on_terrain()
+    {
+        Load("stage01");
+        var dying = new GameObject("Dying");
+        dying.transform.position = new Vector3(0, 1, 20);
+        dying.AddComponent<BoxCollider>();
+        dying.AddComponent<Enemy_common>().dying = true;
+        var bullet = Spawn(Get<Gun01>("machinegun").bullet_prefab, new Vector3(0, 1, 16), new Vector3(0, 1, 30));
+        Run(0.1f);
+        Assert.Equal(100, dying.GetComponent<Enemy_common>().hp);
+        Assert.Equal(0, Player.amount_fragments);
+        Assert.False(bullet == null);
+        var piercing = Spawn(Get<Use_Weapon>("Right hand").all_weapons[1].GetComponent<Gun01>().bullet_prefab, new Vector3(0, 1, 26), new Vector3(0, 1, 30));
+        Run(0.1f);
+        Assert.Equal(750, Turret.hp);
+        Assert.False(piercing == null);
+        var down = Spawn(bullet, new Vector3(5, 3, 5), new Vector3(5, 0, 5));
+        Run(0.1f);
+        Assert.True(down == null);
+    }
+
+    [Fact]
+    public void Bullet_on_a_boss_part_takes_the_boss_hp()
+    {
+        Load("stage01");
+        var boss = Find("Boss02").transform.position;
+        Spawn(Get<Gun01>("machinegun").bullet_prefab, boss + new Vector3(20, 0, 0), boss);
+        Run(0.3f);
+        Assert.Equal(19950, Get<Boss02>("Boss02").hp);
+        Assert.Equal(10, Player.amount_fragments);
+    }
+
+    [Fact]
+    public void Grenade_explodes_on_an_enemy_and_the_blast_hurts_what_it_holds_at_first()
+    {
+        Load("stage01");
+        var launcher = Get<Use_Weapon>("Right hand").all_weapons[2].GetComponent<Gun01>();
+        Spawn(launcher.bullet_prefab, new Vector3(0, 1, 26), new Vector3(0, 1, 30));
+        Run(0.2f);
+        Assert.Equal(900, Turret.hp);
+        Assert.Equal(20, Manager.total_fragments);
+        Move("Drone", Find("Explosion(Clone)").transform.position);
+        Run(0.1f);
+        Assert.Equal(100, Get<Enemy_common>("Drone").hp);
+        Run(1);
+        Assert.Null(Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void Grenade_explodes_on_terrain_and_the_blast_halves_its_attack_on_the_boss()
+    {
+        Load("stage01");
+        var grenade = Get<Use_Weapon>("Right hand").all_weapons[2].GetComponent<Gun01>().bullet_prefab;
+        Spawn(grenade, new Vector3(5, 2, 5), new Vector3(5, 0, 5));
+        Run(0.2f);
+        Assert.NotNull(Find("Explosion(Clone)"));
+        Object.Instantiate(grenade.GetComponent<Grenade>().explosion_prefab, Find("Boss02").transform.position, Quaternion.identity);
+        Run(0.04f);
+        Assert.Equal(19950, Get<Boss02>("Boss02").hp);
+    }
+
+    [Fact]
+    public void Sword_hurts_on_contact_only_in_blade_mode()
+    {
+        Load("stage01");
+        Move("Turret", new Vector3(-1, 1, 2.5f));
+        Run(0.04f);
+        Assert.Equal(900, Turret.hp);
+        Assert.Equal(10, Player.amount_fragments);
+        Get<Use_Weapon>("Left hand").is_blade = false;
+        Move("Turret", new Vector3(50, 1, 0));
+        Run(0.04f);
+        Move("Turret", new Vector3(-1, 1, 2.5f));
+        Run(0.04f);
+        Assert.Equal(900, Turret.hp);
+    }
+
+    [Fact]
+    public void Missiles_lock_on_while_1_is_held_and_fire_one_per_target_on_release()
+    {
+        Load("stage01");
+        Player.amount_fragments = 1000;
+        Move("Drone", new Vector3(3, 4, 40));
+        Input.Press(KeyCode.Alpha1);
+        Run(0.2f);
+        Assert.Equal(2, Aim.lockon_objects.Count);
+        Input.Release(KeyCode.Alpha1);
+        Run(0.02f);
+        Assert.Equal(0.5f, Get<Image>("Missile gauge").fillAmount);
+        Assert.Equal("Wait", Get<Text>("Missile skill").text);
+        Run(0.1f);
+        Assert.Equal(600, Player.amount_fragments);
+        Assert.Equal(2, Count("Missile(Clone)"));
+        Assert.Equal(0, Get<Image>("Missile gauge").fillAmount);
+        Run(0.6f);
+        Assert.True(Find("Missile(Clone)").transform.position.y > 20);
+        Run(3);
+        Assert.Equal(930, Turret.hp);
+        Assert.Equal(30, Get<Enemy_common>("Drone").hp);
+    }
+
+    [Fact]
+    public void Missiles_are_skipped_when_fragments_run_short_and_right_click_cancels()
+    {
+        Load("stage01");
+        Player.amount_fragments = 300;
+        Move("Drone", new Vector3(3, 4, 40));
+        Input.Press(KeyCode.Alpha1);
+        Run(0.2f);
+        Input.Release(KeyCode.Alpha1);
+        Run(0.2f);
+        Assert.Equal(1, Count("Missile(Clone)"));
+        Assert.Equal(100, Player.amount_fragments);
+        Player.amount_fragments = 1000;
+        Input.Press(KeyCode.Alpha1);
+        Run(0.2f);
+        Tap(KeyCode.Mouse1);
+        Input.Release(KeyCode.Alpha1);
+        Run(0.2f);
+        Assert.Equal(1000, Player.amount_fragments);
+    }
+
+    [Fact]
+    public void Ring_blades_are_thrown_from_each_offset_in_turn_and_chase_the_nearest_enemy()
+    {
+        Load("stage01");
+        Player.amount_fragments = 1000;
+        Tap(KeyCode.Alpha2);
+        var ring = Find("Ring blade(Clone)");
+        Assert.True(Vector3.Distance(Find("Ring offset 0").transform.position, ring.transform.position) < 1);
+        Assert.Equal(900, Player.amount_fragments);
+        Tap(KeyCode.Alpha2);
+        Assert.Equal(900, Player.amount_fragments);
+        Run(0.8f);
+        float before = Player.amount_fragments;
+        Tap(KeyCode.Alpha2);
+        Assert.Equal(before - 100, Player.amount_fragments);
+        Assert.Equal(2, Count("Ring blade(Clone)"));
+        Run(1);
+        Assert.Equal(800, Turret.hp);
+        Run(1.2f);
+        Assert.True(ring == null);
+    }
+
+    [Fact]
+    public void No_ring_blade_without_more_than_100_fragments()
+    {
+        Load("stage01");
+        Player.amount_fragments = 100;
+        Tap(KeyCode.Alpha2);
+        Assert.Equal(0, Count("Ring blade(Clone)"));
+    }
+
+    [Fact]
+    public void Mega_blade_rises_two_ahead_sized_by_height_and_hurts_while_rising()
+    {
+        Load("stage01");
+        Player.amount_fragments = 2500;
+        Move("Turret", new Vector3(0.5f, 1, 2.5f));
+        Tap(KeyCode.Alpha3);
+        var blade = Find("Megablade(Clone)").transform;
+        Assert.Equal(0.5f, blade.localScale.x, 3);
+        Assert.Equal(2, blade.position.z, 3);
+        Assert.Equal(0, blade.position.y, 3);
+        Run(0.04f);
+        Assert.True(blade.position.y > 0);
+        Assert.Equal(500, Turret.hp);
+        Assert.Equal(1500, Player.amount_fragments);
+        Move("Drone", blade.position);
+        Run(0.1f);
+        Assert.Equal(100, Get<Enemy_common>("Drone").hp);
+    }
+
+    [Fact]
+    public void Mega_blade_waits_five_seconds_and_needs_1000_fragments()
+    {
+        Load("stage01");
+        Player.amount_fragments = 2500;
+        Tap(KeyCode.Alpha3);
+        Run(4.8f);
+        Tap(KeyCode.Alpha3);
+        Assert.Equal(1500, Player.amount_fragments);
+        Run(0.2f);
+        Tap(KeyCode.Alpha3);
+        Assert.Equal(500, Player.amount_fragments);
+        Run(5);
+        Tap(KeyCode.Alpha3);
+        Assert.Equal(2, Count("Megablade(Clone)"));
+    }
+
+    [Fact]
+    public void Skill_hud_shows_each_cooldown_and_whether_it_is_ready()
+    {
+        Load("stage01");
+        Player.amount_fragments = 2000;
+        Tap(KeyCode.Alpha2);
+        Tap(KeyCode.Alpha3);
+        Run(0.38f);
+        Assert.Equal(0.5f, Get<Image>("Ring gauge").fillAmount, 2);
+        Assert.Equal(0.92f, Get<Image>("Mega gauge").fillAmount, 2);
+        Assert.Equal("Wait", Get<Text>("Ring skill").text);
+        Assert.Equal("Wait", Get<Text>("Mega skill").text);
+        Assert.Equal("Ready", Get<Text>("Missile skill").text);
+        Run(0.5f);
+        Assert.Equal("Ready", Get<Text>("Ring skill").text);
+    }
+}
