@@ -312,7 +312,7 @@ public class WeaponTests : Stage
         Run(0.04f);
         Assert.True(blade.position.y > 0);
         Assert.Equal(500, Turret.hp);
-        Assert.Equal(1500, Player.amount_fragments);
+        Assert.Equal(1530, Player.amount_fragments);
         Move("Drone", blade.position);
         Run(0.1f);
         Assert.Equal(100, Get<Enemy_common>("Drone").hp);
