@@ -53,6 +53,10 @@ public abstract class Stage
 
     protected static T Get<T>(string name) where T : class => GameObject.Find(name).GetComponent<T>();
 
-    protected static object Field(object target, string name) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    static FieldInfo Member(object target, string name) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+
+    protected static object Field(object target, string name) => Member(target, name).GetValue(target);
+
+    protected static void SetField(object target, string name, object value) => Member(target, name).SetValue(target, value);
 }
