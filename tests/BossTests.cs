@@ -95,6 +95,8 @@ public class BossTests : Stage
         Boss.hp = 0;
         Run(0.04f);
         Assert.True(Boss.is_dead);
+        // Shots the boss still fires find no Camera_aim on the dead camera, as in the engine.
+        errors_allowed = true;
         Assert.Null(Find("Main Camera"));
         Assert.NotNull(Find("Dead camera"));
         Assert.NotNull(Find("Dead effect 1"));

@@ -135,7 +135,9 @@ public class PlayerTests : Stage
     public void Melee_swings_when_the_left_hand_holds_another_weapon()
     {
         Load("stage01");
-        Get<Use_Weapon>("Left hand").selected_weapon = new GameObject("fist");
+        var fist = new GameObject("fist");
+        fist.AddComponent<Weapon_Status>();
+        Get<Use_Weapon>("Left hand").selected_weapon = fist;
         Tap(KeyCode.E);
         Assert.True(Player.animator.GetBool("swing_trigger"));
         Assert.False(Player.animator.GetBool("swipe_trigger"));

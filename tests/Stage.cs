@@ -5,8 +5,16 @@ using UnityEngine.SceneManagement;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from a fresh scene, with repeatable draws and run totals at zero.</summary>
-public abstract class Stage
+public abstract class Stage : System.IDisposable
 {
+    /// <summary>Set by a test whose run may leave script exceptions behind; every other test fails on one.</summary>
+    protected bool errors_allowed;
+
+    public void Dispose()
+    {
+        if (!errors_allowed) Xunit.Assert.Equal(0, Engine.errors);
+    }
+
     protected Stage()
     {
         Engine.Reset();

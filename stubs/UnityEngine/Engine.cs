@@ -48,9 +48,10 @@ namespace UnityEngine
             return g;
         }
 
-        /// <summary>Runs one frame of the given real length.</summary>
+        /// <summary>Runs one frame of the given real length; nothing once the game has asked to quit.</summary>
         public static void Frame(float seconds)
         {
+            if (Application.quitRequested) return;
             frame_count++;
             double scaled = seconds * Time.timeScale;
             time += scaled;
