@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>Jobs 31 to 34 and 36: Boss01, Boss02, breakable parts, stage clear and the example wheel.</summary>
 public class BossTests : Stage
 {
-    static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
     static Boss02 Boss => Get<Boss02>("Boss02");
 
     /// <summary>A Boss01 with three gunbits on the stage, its draws repeatable.</summary>

@@ -39,6 +39,9 @@ public abstract class Stage : System.IDisposable
 
     protected static GameObject Find(string name) => GameObject.Find(name);
 
+    /// <summary>Active objects of that name, clones included.</summary>
+    protected static int Count(string name) => System.Linq.Enumerable.Count(Object.FindObjectsOfType<Transform>(), t => t.name == name);
+
     protected static Player Player => Get<Player>("Player");
 
     protected static T Spawn<T>(T prefab, Vector3 position, Vector3 target) where T : Object =>

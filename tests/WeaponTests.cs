@@ -9,8 +9,6 @@ public class WeaponTests : Stage
     static Camera_aim Aim => Get<Camera_aim>("Main Camera");
     static Enemy_common Turret => Get<Enemy_common>("Turret");
 
-    static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
     static void Move(string name, Vector3 position) => Find(name).transform.position = position;
 
     [Fact]

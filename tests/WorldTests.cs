@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Jobs 26 to 30: turrets, drones, enemy shots, floors, tutorial boxes and debris.</summary>
 public class WorldTests : Stage
 {
-    static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
     static GameObject EnemyBullet => Get<Enemy_ground>("Turret").bullet_prefab;
 
     [Fact]
