@@ -64,8 +64,11 @@ namespace UnityEngine
         {
             Bounds(out var a_min, out var a_max);
             other.Bounds(out var b_min, out var b_max);
-            return a_min.x < b_max.x && a_max.x > b_min.x && a_min.y < b_max.y && a_max.y > b_min.y && a_min.z < b_max.z && a_max.z > b_min.z;
+            return Overlap(a_min, a_max, b_min, b_max);
         }
+
+        internal static bool Overlap(Vector3 a_min, Vector3 a_max, Vector3 b_min, Vector3 b_max) =>
+            a_min.x < b_max.x && a_max.x > b_min.x && a_min.y < b_max.y && a_max.y > b_min.y && a_min.z < b_max.z && a_max.z > b_min.z;
     }
 
     /// <summary>Axis aligned, scaled with its object.</summary>
@@ -132,13 +135,16 @@ namespace UnityEngine
         internal static void SendTriggers()
         {
             var colliders = Colliders();
+            var min = new Vector3[colliders.Count];
+            var max = new Vector3[colliders.Count];
+            for (int i = 0; i < colliders.Count; i++) colliders[i].Bounds(out min[i], out max[i]);
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     var pair = (colliders[i], colliders[j]);
-                    if ((pair.Item1.isTrigger || pair.Item2.isTrigger) && pair.Item1.Overlaps(pair.Item2))
+                    if ((pair.Item1.isTrigger || pair.Item2.isTrigger) && Collider.Overlap(min[i], max[i], min[j], max[j]))
                     {
                         now.Add(pair);
                         if (!overlaps.Contains(pair)) entered.Add(pair);
