@@ -8,8 +8,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: builds the title scene and runs the frame loop. Each input line is `SECONDS [NAME ...]`:
-/// for that long, at 60 frames a second, the named inputs are held and all others released. After each
-/// line one line is printed: game time, the scene, every shown Text and the boss's HP bar.
+/// for that long, in frames of one fixed step (50 a second), the named inputs are held and all others
+/// released. After each line one line is printed: game time, the scene, every shown Text and the boss's HP bar.
 /// </summary>
 public static class Program
 {
@@ -26,8 +26,8 @@ public static class Program
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             Hold(words.Skip(1).ToArray());
-            int frames = (int)Math.Round(float.Parse(words[0], CultureInfo.InvariantCulture) * 60);
-            for (int i = 0; i < frames && !Application.quitRequested; i++) Engine.Frame(1f / 60);
+            int frames = (int)Math.Round(float.Parse(words[0], CultureInfo.InvariantCulture) * 50);
+            for (int i = 0; i < frames && !Application.quitRequested; i++) Engine.Frame(0.02f);
             output.WriteLine(Screen());
         }
     }
