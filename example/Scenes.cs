@@ -154,6 +154,10 @@ public class Scenes
         Collider(player_obj, new Vector3(1, 2, 1), false);
         var player = player_obj.AddComponent<Player>();
         player.animator = player_obj.AddComponent<Animator>();
+        // The transitions of the player's animator controller: a swing into an Attack state, then back to idle.
+        player.animator.AddTransition("swipe_trigger", "Attack", 1);
+        player.animator.AddTransition("swing_trigger", "Attack", 1);
+        player.animator.AddTransition("to_idle_trigger", "", 1);
         player.break_effect = Off(Particles("Break effect", player_obj));
         player.smoke_effect = Off(Particles("Smoke effect", player_obj));
         player.damage_effect = Particles("Damage effect", player_obj, false);

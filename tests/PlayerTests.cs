@@ -111,30 +111,43 @@ public class PlayerTests : Stage
     }
 
     [Fact]
-    public void Melee_swipes_with_the_sword_lunges_and_returns_to_idle_after_half_a_second()
+    public void Melee_lunges_into_the_attack_state_without_walking_or_shooting_then_returns_after_half_a_second()
     {
         Load("stage01");
         Tap(KeyCode.E);
-        Assert.True(Player.animator.GetBool("swipe_trigger"));
+        var player = Find("Player").transform;
+        Assert.True(Player.animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack"));
         Near(4500, Player.amount_energy);
         Near(36, Get<Rigidbody>("Player").velocity.z, 0.5f);
-        Player.animator.SetState("Attack", 1);
         Input.SetAxis("Horizontal", 1);
+        Input.SetAxis("Mouse X", 2);
+        Input.Press(KeyCode.Mouse0);
         Run(0.02f);
-        float x = Find("Player").transform.position.x;
-        Run(0.28f);
-        Assert.False(Player.can_shot);
-        Near(x, Find("Player").transform.position.x, 0.001f);
-        Assert.False(Player.animator.GetBool("to_idle_trigger"));
-        Run(0.22f);
-        Assert.True(Player.animator.GetBool("to_idle_trigger"));
-        Assert.Equal(Vector3.zero.magnitude, Get<Rigidbody>("Player").velocity.magnitude, 1);
+        float x = player.position.x;
+        Run(0.46f);
+        Near(x, player.position.x, 0.001f);
+        Assert.Equal(0, Count("Bullet(Clone)"));
+        Near(4500, Player.amount_energy);
+        Run(0.04f);
+        Assert.False(Player.animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack"));
+        Assert.Equal(0, Get<Rigidbody>("Player").velocity.magnitude, 3);
+        Input.SetAxis("Mouse X", 0);
+        var stopped = player.position;
+        Run(0.3f);
+        Near(2.4f, Vector3.Distance(stopped, player.position), 0.2f);
+        Assert.True(Count("Bullet(Clone)") > 0);
+        Assert.True(Vector3.Distance(Camera.main.transform.forward, player.forward) < 0.01f);
+        Assert.True(Player.amount_energy > 4700);
     }
 
     [Fact]
-    public void Melee_swings_when_the_left_hand_holds_another_weapon()
+    public void Melee_swipes_with_the_sword_and_swings_any_other_weapon()
     {
         Load("stage01");
+        Player.animator.enabled = false;
+        Tap(KeyCode.E);
+        Assert.True(Player.animator.GetBool("swipe_trigger"));
+        Player.animator.ResetTrigger("swipe_trigger");
         var fist = new GameObject("fist");
         fist.AddComponent<Weapon_Status>();
         Get<Use_Weapon>("Left hand").selected_weapon = fist;

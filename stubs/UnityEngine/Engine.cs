@@ -75,6 +75,8 @@ namespace UnityEngine
                 if (!script.destroyed && script.gameObject.activeInHierarchy)
                     foreach (var c in script.coroutines.ToArray())
                         if (!c.done && c.Ready(frame_count)) Step(c);
+            foreach (var animator in Object.FindObjectsOfType<Animator>())
+                if (animator.enabled) animator.Step();
             RunStarts();
             Send("LateUpdate");
             DestroyPending();

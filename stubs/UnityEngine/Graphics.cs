@@ -50,24 +50,39 @@ namespace UnityEngine
         public bool IsTag(string tag) => this.tag == tag;
     }
 
-    /// <summary>No animator controller exists here: the host says which state the animator is in.</summary>
+    /// <summary>
+    /// No animator controller exists here: the host gives the animator the transitions its controller
+    /// would hold, and a set trigger moves it into that state at the next animator update.
+    /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
-        AnimatorStateInfo current, next;
+        readonly Dictionary<string, AnimatorStateInfo> transitions = new Dictionary<string, AnimatorStateInfo>();
+        AnimatorStateInfo current;
 
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => current;
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => next;
 
-        /// <summary>Stand-in only: the state the animator is in now, and the one it moves to next.</summary>
-        public void SetState(string tag, float length, string nextTag = null, float nextLength = 0)
+        /// <summary>Transitions take effect at once, so there is never a next state.</summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+
+        /// <summary>Stand-in only: the trigger moves the animator, from any state, into a state with this tag and length.</summary>
+        public void AddTransition(string trigger, string tag, float length) =>
+            transitions[trigger] = new AnimatorStateInfo { tag = tag, length = length };
+
+        /// <summary>The animator update, after the scripts' Update: the first set trigger with a transition is consumed.</summary>
+        internal void Step()
         {
-            current = new AnimatorStateInfo { tag = tag, length = length };
-            next = new AnimatorStateInfo { tag = nextTag, length = nextLength };
+            foreach (var transition in transitions)
+                if (GetBool(transition.Key))
+                {
+                    current = transition.Value;
+                    ResetTrigger(transition.Key);
+                    return;
+                }
         }
     }
 
