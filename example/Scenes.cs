@@ -124,12 +124,15 @@ public class Scenes
     /// <summary>Manager, camera rig, player with its weapons, HUD, menus and terrain.</summary>
     static void BuildPlayerPart(bool stage)
     {
-        Collider(Make("Terrain", new Vector3(0, -0.5f, 0), null, "Terrain"), new Vector3(2000, 1, 2000), false);
+        // Thick enough that no shot steps over it in one fixed step.
+        Collider(Make("Terrain", new Vector3(0, -50, 0), null, "Terrain"), new Vector3(2000, 100, 2000), false);
 
         var hud = Make("HUD", default, null);
         hud.AddComponent<Canvas>();
         var manager_obj = Make("Manager", default, null, "Manager");
         var manager = manager_obj.AddComponent<Manager>();
+        // The tutorial is practice: only stage01 counts the run's totals.
+        manager.measure = stage;
         var menu_sc = manager_obj.AddComponent<Creation_Menu_UI>();
 
         var stand = Make("Camera stand", new Vector3(1, 1, 0));
@@ -146,7 +149,9 @@ public class Scenes
         aim.ui_canvas = hud.GetComponent<Canvas>();
         aim.marker_1 = Off(Make("Marker", default, hud));
         aim.markers = new List<GameObject>();
-        for (int i = 0; i < 8; i++) aim.markers.Add(Engine.MakePrefab(Make("Lock marker " + i)));
+        // One marker for each object stage01 can have on its lock list at once: three enemies, eight boss
+        // parts, two dropped enemies and a six-round salvo of four missiles from each of two pods.
+        for (int i = 0; i < 3 + 8 + 2 + 6 * 4 * 2; i++) aim.markers.Add(Engine.MakePrefab(Make("Lock marker " + i)));
 
         var player_obj = Make("Player", new Vector3(0, 1, 0), null, "Player");
         rotation.player = player_obj;
@@ -186,8 +191,9 @@ public class Scenes
         lead.own_object = right_hand;
         lead.bullet_speed = 100;
         var right_weapons = right_hand.AddComponent<Use_Weapon>();
-        var bullet = Shot<Bullet>("Bullet", new Vector3(0.2f, 0.2f, 0.5f));
-        var through = Shot<Bullet>("Piercing bullet", new Vector3(0.2f, 0.2f, 0.5f));
+        // As long as one fixed step's travel at the bullets' speed, so that no bullet steps over a target.
+        var bullet = Shot<Bullet>("Bullet", new Vector3(0.2f, 0.2f, 100 * 0.02f));
+        var through = Shot<Bullet>("Piercing bullet", new Vector3(0.2f, 0.2f, 100 * 0.02f));
         through.GetComponent<Bullet>().Through = true;
         through.GetComponent<Bullet>().attack = 200;
         foreach (var b in new[] { bullet, through })
@@ -290,6 +296,7 @@ public class Scenes
         menu_sc.creation_menu_UI_obj = menu_panel;
         var dropdown_obj = Make("Weapons", default, menu_panel);
         var dropdown = dropdown_obj.AddComponent<Dropdown>();
+        foreach (var weapon in new[] { "machine gun", "sniper rifle", "grenade launcher" }) dropdown.options.Add(new Dropdown.OptionData(weapon));
         var dropdown_sc = dropdown_obj.AddComponent<Creation_DropDown_UI>();
         var create_obj = Make("Create", default, menu_panel);
         var create = create_obj.AddComponent<Button>();

@@ -62,12 +62,12 @@ public class MenuTests : Stage
     }
 
     [Fact]
-    public void Weapon_is_not_bought_with_too_few_fragments()
+    public void Weapon_is_not_bought_with_too_few_fragments_and_a_pick_past_the_list_takes_the_last()
     {
         Load("stage01");
         Player.amount_fragments = 499;
         Tap(KeyCode.Q);
-        Get<Dropdown>("Weapons").value = 2;
+        Get<Dropdown>("Weapons").value = 3;
         Click("Create");
         Assert.Equal(499, Player.amount_fragments);
         Assert.Equal("machinegun", RightHand.selected_weapon.name);
@@ -134,12 +134,15 @@ public class MenuTests : Stage
     }
 
     [Fact]
-    public void Player_walking_into_the_gate_loads_stage01()
+    public void Player_walking_into_the_gate_loads_stage01_whose_totals_start_at_zero()
     {
         Load("tutorial");
+        Player.Hit_enemy_bullet(100);
         Input.SetAxis("Vertical", 1);
         Run(1.5f);
         Assert.Equal("stage01", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, Manager.total_damege);
+        Assert.InRange(Manager.total_time, 0.5f, 0.7f);
     }
 
     [Fact]

@@ -39,6 +39,33 @@ public class WeaponTests : Stage
     }
 
     [Fact]
+    public void Missile_lock_on_marks_every_enemy_and_boss_part_in_sight_at_once()
+    {
+        Load("stage01");
+        Move("Boss02", new Vector3(0, 3.5f, 60));
+        Move("Drone", new Vector3(3, 4, 40));
+        Input.Press(KeyCode.Alpha1);
+        Run(0.1f);
+        Assert.Equal(10, Aim.lockon_objects.Count);
+        Assert.Equal(10, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Lock marker")));
+    }
+
+    [Fact]
+    public void Bullets_hit_a_one_unit_box_from_any_horizontal_direction()
+    {
+        Load("tutorial");
+        var box = Find("Box 2").transform;
+        box.position = new Vector3(10, 0.5f, 10);
+        box.GetComponent<Enemy_common>().hp = 1000;
+        for (int angle = 0; angle < 360; angle += 45)
+        {
+            Spawn(Get<Gun01>("machinegun").bullet_prefab, box.position + Quaternion.Euler(0, angle, 0) * Vector3.forward * (5 + angle / 24f), box.position);
+            Run(0.3f);
+        }
+        Assert.Equal(600, box.GetComponent<Enemy_common>().hp);
+    }
+
+    [Fact]
     public void Line_of_sight_is_the_rays_hit_or_a_far_point()
     {
         Load("stage01");
@@ -159,7 +186,7 @@ public class WeaponTests : Stage
         Run(0.1f);
         Assert.Equal(750, Turret.hp);
         Assert.False(piercing == null);
-        var down = Spawn(bullet, new Vector3(5, 3, 5), new Vector3(5, 0, 5));
+        var down = Spawn(Get<Gun01>("machinegun").bullet_prefab, new Vector3(5, 3, 5), new Vector3(5, 0, 10.2f));
         Run(0.1f);
         Assert.True(down == null);
     }
@@ -320,14 +347,14 @@ public class WeaponTests : Stage
     public void Mega_blade_waits_five_seconds_and_needs_1000_fragments()
     {
         Load("stage01");
-        Player.amount_fragments = 2500;
+        Player.amount_fragments = 2000;
         Tap(KeyCode.Alpha3);
         Run(4.8f);
         Tap(KeyCode.Alpha3);
-        Assert.Equal(1500, Player.amount_fragments);
+        Assert.Equal(1000, Player.amount_fragments);
         Run(0.2f);
         Tap(KeyCode.Alpha3);
-        Assert.Equal(500, Player.amount_fragments);
+        Assert.Equal(2, Count("Megablade(Clone)"));
         Run(5);
         Tap(KeyCode.Alpha3);
         Assert.Equal(2, Count("Megablade(Clone)"));

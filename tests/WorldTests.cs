@@ -76,13 +76,18 @@ public class WorldTests : Stage
     }
 
     [Fact]
-    public void Drone_climbs_to_within_four_of_a_high_player()
+    public void Drone_climbs_to_within_four_of_a_high_player_and_stays_upright_once_it_is_out_of_range()
     {
         Load("stage01");
         Get<Rigidbody>("Player").useGravity = false;
+        var drone = Find("Drone").transform;
         Find("Player").transform.position = new Vector3(0, 20, 0);
         Run(8);
-        Assert.InRange(Find("Drone").transform.position.y, 16, 20);
+        Assert.InRange(drone.position.y, 16, 20);
+        Find("Player").transform.position = new Vector3(0, 200, 0);
+        Run(5);
+        Assert.Equal(0, drone.eulerAngles.z, 1);
+        Assert.InRange(drone.position.y, 26, 30);
     }
 
     [Fact]

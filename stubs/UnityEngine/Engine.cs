@@ -277,7 +277,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
     }
 
-    public enum KeyCode { None, Space, LeftShift, E, Q, Escape, Alpha1, Alpha2, Alpha3, UpArrow, DownArrow, Mouse0, Mouse1 }
+    public enum KeyCode { Space, LeftShift, E, Q, Escape, Alpha1, Alpha2, Alpha3, UpArrow, DownArrow, Mouse0, Mouse1 }
 
     public static class Input
     {
@@ -349,7 +349,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {

@@ -122,10 +122,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 
-        public Material(Shader shader) => this.shader = shader;
+        public Material(Shader shader) { }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {

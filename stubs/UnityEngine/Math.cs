@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -57,7 +56,6 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
@@ -77,7 +75,7 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
-        /// <summary>Each angle in 0..360, read back in the order Euler builds them.</summary>
+        /// <summary>Each angle in [0, 360), read back in the order Euler builds them.</summary>
         public Vector3 eulerAngles
         {
             get
@@ -103,7 +101,8 @@ namespace UnityEngine
         static float Wrap(float angle)
         {
             angle %= 360f;
-            return angle < 0 ? angle + 360f : angle >= 360f ? 0 : angle;
+            if (angle < 0) angle += 360f;
+            return angle >= 360f ? 0 : angle;
         }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
@@ -136,7 +135,6 @@ namespace UnityEngine
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(N.Quaternion.Normalize(a.q * b.q));
         public static Vector3 operator *(Quaternion r, Vector3 v) => new Vector3(N.Vector3.Transform(v.n, r.q));
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public static class Mathf
@@ -180,6 +178,5 @@ namespace UnityEngine
 
         public static Color red => new Color(1, 0, 0);
         public static Color white => new Color(1, 1, 1);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 }

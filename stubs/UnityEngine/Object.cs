@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj)
         {
             if (obj) Engine.pending_destroy.Add(obj);
@@ -61,8 +59,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool active_self = true, prefab;
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>A Transform subtype among the types (RectTransform) becomes the object's transform.</summary>
         public GameObject(string name, params Type[] types)
         {
@@ -75,7 +71,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public bool activeSelf => active_self;
         public bool activeInHierarchy => active_self && !prefab && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         internal Component Attach(Component c)
@@ -173,7 +168,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Transform root => m_parent is null ? this : m_parent.root;
-        public int childCount => children.Count;
 
         /// <summary>Setting the parent keeps the world pose.</summary>
         public Transform parent

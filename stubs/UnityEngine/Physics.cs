@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public class Rigidbody : Component
     {
@@ -25,8 +25,7 @@ namespace UnityEngine
         {
             if (mode == ForceMode.Force) pending += amount / mass;
             else if (mode == ForceMode.Acceleration) pending += amount;
-            else if (mode == ForceMode.Impulse) speed += amount / mass;
-            else speed += amount;
+            else speed += amount / mass;
         }
 
         internal void Step(float dt)
@@ -71,7 +70,7 @@ namespace UnityEngine
             a_min.x < b_max.x && a_max.x > b_min.x && a_min.y < b_max.y && a_max.y > b_min.y && a_min.z < b_max.z && a_max.z > b_min.z;
     }
 
-    /// <summary>Axis aligned, scaled with its object.</summary>
+    /// <summary>Scaled and turned with its object; its bounds are the axis-aligned box around the turned one.</summary>
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
@@ -79,8 +78,12 @@ namespace UnityEngine
         internal override void Bounds(out Vector3 min, out Vector3 max)
         {
             var c = transform.TransformPoint(center);
-            var s = transform.lossyScale;
-            var half = Vector3.Scale(size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))) / 2;
+            var half = Vector3.zero;
+            foreach (var edge in new[] { Vector3.right * size.x, Vector3.up * size.y, Vector3.forward * size.z })
+            {
+                var e = transform.rotation * Vector3.Scale(transform.lossyScale, edge) / 2;
+                half += new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
+            }
             min = c - half;
             max = c + half;
         }
@@ -100,7 +103,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
     }
 
@@ -195,7 +197,7 @@ namespace UnityEngine
                 }
                 if (inside || miss || near > far || near > best) continue;
                 best = near;
-                hitInfo = new RaycastHit { point = origin + d * near, distance = near, collider = c };
+                hitInfo = new RaycastHit { point = origin + d * near, collider = c };
             }
             return hitInfo.collider != null;
         }

@@ -75,15 +75,26 @@ namespace UnityEngine.UI
 
     public class Dropdown : UIBehaviour
     {
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData(string text) => this.text = text;
+        }
+
         int m_value;
+        public List<OptionData> options = new List<OptionData>();
 
         public UnityEvent<int> onValueChanged { get; } = new UnityEvent<int>();
 
+        /// <summary>Kept within the options; a change raises onValueChanged.</summary>
         public int value
         {
             get => m_value;
             set
             {
+                value = (int)Mathf.Clamp(value, 0, options.Count - 1);
+                if (value == m_value) return;
                 m_value = value;
                 onValueChanged.Invoke(value);
             }
