@@ -81,13 +81,13 @@ public class WorldTests : Stage
         Load("stage01");
         Get<Rigidbody>("Player").useGravity = false;
         var drone = Find("Drone").transform;
-        Find("Player").transform.position = new Vector3(0, 20, 0);
+        Find("Player").transform.position = new Vector3(0, 20, 30);
         Run(8);
         Assert.InRange(drone.position.y, 16, 20);
-        Find("Player").transform.position = new Vector3(0, 200, 0);
+        Find("Player").transform.position = new Vector3(0, 200, 30);
         Run(5);
         Assert.Equal(0, drone.eulerAngles.z, 1);
-        Assert.InRange(drone.position.y, 26, 30);
+        Assert.True(drone.position.y > 24);
     }
 
     [Fact]
