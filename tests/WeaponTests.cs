@@ -186,7 +186,7 @@ public class WeaponTests : Stage
         Run(0.1f);
         Assert.Equal(750, Turret.hp);
         Assert.False(piercing == null);
-        var down = Spawn(Get<Gun01>("machinegun").bullet_prefab, new Vector3(5, 3, 5), new Vector3(5, 0, 10.2f));
+        var down = Spawn(Get<Gun01>("machinegun").bullet_prefab, new Vector3(5, 3.9f, 5), new Vector3(5, 0, 7.25f));
         Run(0.1f);
         Assert.True(down == null);
     }
