@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not the engine's own code): plain physics. Bodies move by their
-// velocity, feel gravity and forces, stand on static colliders; triggers and raycasts use axis-aligned boxes.
+// velocity, feel gravity and forces, stand on static colliders; triggers and raycasts use the axis-aligned
+// box around each turned box.
 using System.Collections.Generic;
 using System.Linq;
 
