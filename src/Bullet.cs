@@ -46,7 +46,7 @@ public class Bullet : MonoBehaviour
 
         
 
-        if(other.transform.GetComponent<Enemy_common>())
+        if(other.transform.GetComponent<Enemy_common>() && other.transform.GetComponent<Enemy_common>().enabled)
         {
             Enemy_common other_script = other.transform.GetComponent<Enemy_common>();
             // Hits on an enemy that is already dying are ignored entirely: no damage, no

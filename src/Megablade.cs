@@ -50,7 +50,7 @@ public class Megablade : MonoBehaviour
         {
             // If a full-speed step would carry it past the start height, it slows to 100 units per
             // second for the final approach.
-            if(this.transform.position.y + speed * Time.deltaTime > start_position.y)
+            if(bottom.transform.position.y + speed * Time.deltaTime > start_position.y)
             {
                 this.transform.Translate(0, 100f * Time.deltaTime, 0);
             }
@@ -71,7 +71,7 @@ public class Megablade : MonoBehaviour
     {
         if(is_object == false)
         {
-            if(other.transform.GetComponent<Enemy_common>())
+            if(other.transform.GetComponent<Enemy_common>() && other.transform.GetComponent<Enemy_common>().enabled)
             {
                 Enemy_common other_script = other.transform.GetComponent<Enemy_common>();
                 if(other_script.dying == false)

@@ -68,7 +68,7 @@ public class Missile01 : MonoBehaviour
     }
 
     private void OnTriggerEnter(Collider other) {
-        if(other.transform.GetComponent<Enemy_common>())
+        if(other.transform.GetComponent<Enemy_common>() && other.transform.GetComponent<Enemy_common>().enabled)
         {
             Enemy_common other_script = other.transform.GetComponent<Enemy_common>();
             if(other_script.dying == false)
@@ -79,7 +79,7 @@ public class Missile01 : MonoBehaviour
                 Instantiate(hit_effect_prefab, this.transform.position, this.transform.rotation);
                 Instantiate(fragments_prefab, this.transform.position, this.transform.rotation);
             }
-            // Touching any Enemy_common, even a dying one, destroys the missile.
+            // Touching any enabled Enemy_common, even a dying one, destroys the missile.
             Destroy(this.gameObject);
         }
         else

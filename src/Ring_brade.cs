@@ -121,7 +121,7 @@ public class Ring_brade : MonoBehaviour
         {
             if (other != null)
             {
-                if (other.transform.GetComponent<Enemy_common>() != null)
+                if (other.transform.GetComponent<Enemy_common>() != null && other.transform.GetComponent<Enemy_common>().enabled)
                 {
                     Enemy_common script_Enemy_Common;
                     script_Enemy_Common = other.transform.GetComponent<Enemy_common>();

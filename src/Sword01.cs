@@ -34,7 +34,7 @@ public class Sword01 : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.GetComponent<Enemy_common>())
+        if (other.GetComponent<Enemy_common>() && other.GetComponent<Enemy_common>().enabled)
         {
             Enemy_common enemy_Common = other.GetComponent<Enemy_common>();
             // No dying check here, so every contact subtracts damage and adds fragments.

@@ -38,7 +38,7 @@ public class explosion : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.transform.GetComponent<Enemy_common>())
+        if (other.transform.GetComponent<Enemy_common>() && other.transform.GetComponent<Enemy_common>().enabled)
         {
             Enemy_common enemy_Common = other.transform.GetComponent<Enemy_common>();
             // Enemies already dying take no damage and give no fragments.
