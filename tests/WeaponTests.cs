@@ -324,20 +324,26 @@ public class WeaponTests : Stage
     }
 
     [Fact]
-    public void Mega_blade_rises_two_ahead_sized_by_height_and_hurts_while_rising()
+    public void Mega_blade_rises_on_the_floor_two_ahead_sized_by_height_at_full_speed_and_hurts_while_rising()
     {
         Load("stage01");
+        Get<Rigidbody>("Player").useGravity = false;
+        Move("Player", new Vector3(0, 35, 0));
+        Get<Use_Weapon>("Left hand").is_blade = false;
         Player.amount_fragments = 2500;
         Move("Turret", new Vector3(0.5f, 1, 2.5f));
         Tap(KeyCode.Alpha3);
         var blade = Find("Megablade(Clone)").transform;
-        Assert.Equal(0.5f, blade.localScale.x, 3);
+        Assert.Equal(17.5f, blade.localScale.x, 3);
         Assert.Equal(2, blade.position.z, 3);
         Assert.Equal(0, blade.position.y, 3);
-        Run(0.04f);
-        Assert.True(blade.position.y > 0);
+        var start = blade.position;
+        Run(0.02f);
+        Assert.Equal(1000 * 0.02f, Vector3.Distance(start, blade.position), 3);
         Assert.Equal(500, Turret.hp);
         Assert.Equal(1530, Player.amount_fragments);
+        Run(0.2f);
+        Assert.InRange(blade.Find("bottom").position.y, 0, 2);
         Move("Drone", blade.position);
         Run(0.1f);
         Assert.Equal(100, Get<Enemy_common>("Drone").hp);
