@@ -195,21 +195,26 @@ public class BossTests : Stage
     }
 
     [Fact]
-    public void Broken_part_hands_hits_to_its_collider_until_repaired()
+    public void Broken_part_hands_bullet_hits_to_the_boss_until_repaired()
     {
         Load("stage01");
-        var part = Find("Pod 0");
+        Boss.can_move = false;
+        var part = Find("Tail part 0");
+        var bullet = Get<Gun01>("machinegun").bullet_prefab;
         part.GetComponent<Enemy_common>().hp = 0;
         Run(0.04f);
-        Assert.NotNull(Find("Pod 0 smoke"));
-        Assert.True(part.GetComponent<Enemy_collider>().enabled);
-        Assert.False(part.GetComponent<Enemy_common>().enabled);
+        Assert.NotNull(Find("Tail part 0 smoke"));
+        Spawn(bullet, part.transform.position - Vector3.up * 10, part.transform.position);
+        Run(0.2f);
+        Assert.Equal(19950, Boss.hp);
+        Assert.Equal(10, Player.amount_fragments);
         part.GetComponent<Breakable_parts>().Repair_parts();
         Run(0.04f);
-        Assert.Equal(500, part.GetComponent<Enemy_common>().hp);
-        Assert.False(part.GetComponent<Enemy_common>().dying);
-        Assert.False(part.GetComponent<Enemy_collider>().enabled);
-        Assert.Null(Find("Pod 0 smoke"));
+        Assert.Null(Find("Tail part 0 smoke"));
+        Spawn(bullet, part.transform.position - Vector3.up * 10, part.transform.position);
+        Run(0.2f);
+        Assert.Equal(450, part.GetComponent<Enemy_common>().hp);
+        Assert.Equal(19950, Boss.hp);
     }
 
     [Fact]

@@ -192,17 +192,6 @@ public class WeaponTests : Stage
     }
 
     [Fact]
-    public void Bullet_on_a_boss_part_takes_the_boss_hp()
-    {
-        Load("stage01");
-        var boss = Find("Boss02").transform.position;
-        Spawn(Get<Gun01>("machinegun").bullet_prefab, boss + new Vector3(20, 0, 0), boss);
-        Run(0.3f);
-        Assert.Equal(19950, Get<Boss02>("Boss02").hp);
-        Assert.Equal(10, Player.amount_fragments);
-    }
-
-    [Fact]
     public void Grenade_explodes_on_an_enemy_and_the_blast_hurts_what_it_holds_at_first()
     {
         Load("stage01");
