@@ -33,10 +33,23 @@ public class BossTests : Stage
         Vector3.Dot(shot.forward, (Find("Player").transform.position - shot.position).normalized) > 0.999f;
 
     [Fact]
-    public void Boss01_tackles_above_the_gunbit_threshold_and_fires_each_gunbit_a_second_apart_otherwise()
+    public void Boss01_tackles_exactly_when_its_draw_is_above_the_gunbit_threshold_else_fires_each_gunbit_a_second_apart()
     {
         var boss = Boss01(out var gunbits);
-        for (int i = 0; i < 500 && boss.can_decision; i++) Run(0.02f);
+        var animator = boss.GetComponent<Animator>();
+        int tackles = 0;
+        for (int seed = 0; boss.can_decision; seed++)
+        {
+            Random.InitState(seed);
+            bool tackle = Random.value > 0.3f;
+            Random.InitState(seed);
+            animator.ResetTrigger("tackle_trigger");
+            Run(0.02f);
+            Assert.Equal(tackle, animator.GetBool("tackle_trigger"));
+            Assert.Equal(tackle, boss.can_decision);
+            if (tackle) tackles++;
+        }
+        Assert.True(tackles > 0);
         Assert.Equal(3, boss.gunbit_objects.Count);
         for (int n = 0; n < 3; n++)
         {
@@ -50,10 +63,6 @@ public class BossTests : Stage
             Run(0.04f);
         }
         Assert.True(boss.can_decision);
-        var animator = boss.GetComponent<Animator>();
-        animator.ResetTrigger("tackle_trigger");
-        for (int i = 0; i < 500 && !animator.GetBool("tackle_trigger"); i++) Run(0.02f);
-        Assert.True(animator.GetBool("tackle_trigger"));
     }
 
     [Fact]
@@ -93,7 +102,9 @@ public class BossTests : Stage
         Boss.hp = 0;
         Run(0.04f);
         Assert.True(Boss.is_dead);
-        // Shots the boss still fires find no Camera_aim on the dead camera, as in the engine.
+        // No script throws up to the boss's death. After it, shots the boss still fires find no
+        // Camera_aim on the dead camera, as in the engine.
+        Assert.Equal(0, Engine.errors);
         errors_allowed = true;
         Assert.Null(Find("Main Camera"));
         Assert.NotNull(Find("Dead camera"));
@@ -131,17 +142,18 @@ public class BossTests : Stage
     }
 
     [Fact]
-    public void Boss02_circles_within_its_arena()
+    public void Boss02_turns_harder_out_of_its_arena_until_it_is_back()
     {
         Load("stage01");
-        var start = Find("Boss02").transform.position;
-        for (int i = 0; i < 60; i++)
-        {
-            Run(1);
-            var offset = Find("Boss02").transform.position - start;
-            Assert.InRange(offset.x, -100, 100);
-            Assert.InRange(offset.z, -100, 100);
-        }
+        var boss = Find("Boss02").transform;
+        boss.position = new Vector3(249, 30, 400);
+        boss.rotation = Quaternion.Euler(0, 90, 0);
+        Run(0.2f);
+        Assert.True(Boss.is_out);
+        Assert.InRange(Boss.rot_speed, -45, -15);
+        Run(12);
+        Assert.False(Boss.is_out);
+        Assert.InRange(Boss.rot_speed, -15, 0);
     }
 
     [Fact]

@@ -43,14 +43,14 @@ public class MenuTests : Stage
     public void Picked_weapon_is_bought_with_fragments_equipped_and_shown()
     {
         Load("stage01");
-        Player.amount_fragments = 500;
+        Player.amount_fragments = 300;
         Tap(KeyCode.Q);
         Assert.Equal("Crected", Get<Text>("Create").text);
         Get<Dropdown>("Weapons").value = 1;
         Assert.Equal("Creation(300)", Get<Text>("Create").text);
         Assert.Equal("machinegun", RightHand.selected_weapon.name);
         Click("Create");
-        Assert.Equal(200, Player.amount_fragments);
+        Assert.Equal(0, Player.amount_fragments);
         Assert.Equal("sniperrifle", RightHand.selected_weapon.name);
         Assert.Null(Find("machinegun"));
         Assert.Equal("Crected", Get<Text>("Create").text);
@@ -58,7 +58,7 @@ public class MenuTests : Stage
         Assert.Null(Find("Machinegun panel"));
         Get<Dropdown>("Weapons").value = 0;
         Assert.Equal("machinegun", RightHand.selected_weapon.name);
-        Assert.Equal(200, Player.amount_fragments);
+        Assert.Equal(0, Player.amount_fragments);
     }
 
     [Fact]

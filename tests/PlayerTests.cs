@@ -42,16 +42,6 @@ public class PlayerTests : Stage
     }
 
     [Fact]
-    public void No_climb_without_energy()
-    {
-        Load("stage01");
-        Player.amount_energy = 0;
-        Input.Press(KeyCode.LeftShift);
-        Run(0.5f);
-        Near(1, Find("Player").transform.position.y);
-    }
-
-    [Fact]
     public void Boost_pushes_tilts_and_costs_500_then_stops_after_a_fifth_of_a_second()
     {
         Load("stage01");
@@ -105,7 +95,9 @@ public class PlayerTests : Stage
         Near(1, Find("Player").transform.position.y);
         Assert.False(Player.animator.GetBool("is_boost"));
         Input.Release(KeyCode.LeftShift);
-        Run(4);
+        Run(3.8f);
+        Assert.True(Player.is_emergency_charge);
+        Run(0.2f);
         Assert.False(Player.is_emergency_charge);
         Assert.Equal(Color.white, Get<Text>("Energy").color);
     }

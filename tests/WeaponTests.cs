@@ -33,9 +33,10 @@ public class WeaponTests : Stage
         Move("Turret", new Vector3(0, 1, -30));
         Run(0.04f);
         Assert.Null(Aim.target_object);
+        var turret = Find("Turret");
         Turret.hp = 0;
         Run(0.04f);
-        Assert.DoesNotContain(Find("Turret"), Aim.enemy_list);
+        Assert.DoesNotContain(turret, Aim.enemy_list);
     }
 
     [Fact]
@@ -288,7 +289,7 @@ public class WeaponTests : Stage
         Player.amount_fragments = 1000;
         Tap(KeyCode.Alpha2);
         var ring = Find("Ring blade(Clone)");
-        Assert.True(Vector3.Distance(Find("Ring offset 0").transform.position, ring.transform.position) < 1);
+        Assert.True(Vector3.Distance(Find("Ring offset 0").transform.position, ring.transform.position) < 0.5f);
         Assert.Equal(900, Player.amount_fragments);
         Tap(KeyCode.Alpha2);
         Assert.Equal(900, Player.amount_fragments);
@@ -296,7 +297,8 @@ public class WeaponTests : Stage
         float before = Player.amount_fragments;
         Tap(KeyCode.Alpha2);
         Assert.Equal(before - 100, Player.amount_fragments);
-        Assert.Equal(2, Count("Ring blade(Clone)"));
+        var second = Object.FindObjectsOfType<Ring_brade>().Single(r => r.gameObject != ring).transform;
+        Assert.True(Vector3.Distance(Find("Ring offset 1").transform.position, second.position) < 0.5f);
         Run(1);
         Assert.Equal(800, Turret.hp);
         Run(1.2f);

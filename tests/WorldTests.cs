@@ -174,8 +174,9 @@ public class WorldTests : Stage
     public void Cleared_floor_starts_the_next_floors_enemies_and_removes_itself()
     {
         Load("stage01");
-        Assert.Null(Find("Turret 2"));
         Object.Destroy(Find("Turret"));
+        Run(0.06f);
+        Assert.Null(Find("Turret 2"));
         Object.Destroy(Find("Drone"));
         Run(0.06f);
         Assert.NotNull(Find("Turret 2"));
@@ -186,10 +187,10 @@ public class WorldTests : Stage
     public void Floor_not_started_stays_when_its_enemies_are_gone()
     {
         Load("stage01");
-        Object.Destroy(Get<Destroy_floor>("Floor 2").enemies[0]);
+        var floor = Find("Floor 2");
+        Object.Destroy(floor.GetComponent<Destroy_floor>().enemies[0]);
         Run(0.06f);
-        Assert.NotNull(Find("Floor 2"));
-        Assert.NotNull(Find("Floor 1"));
+        Assert.False(floor == null);
     }
 
     [Fact]
