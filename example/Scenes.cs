@@ -296,7 +296,8 @@ public class Scenes
         menu_sc.creation_menu_UI_obj = menu_panel;
         var dropdown_obj = Make("Weapons", default, menu_panel);
         var dropdown = dropdown_obj.AddComponent<Dropdown>();
-        foreach (var weapon in new[] { "machine gun", "sniper rifle", "grenade launcher" }) dropdown.options.Add(new Dropdown.OptionData(weapon));
+        foreach (var weapon in new[] { "machine gun", "sniper rifle", "grenade launcher" })
+            dropdown.options.Add(new Dropdown.OptionData(weapon));
         var dropdown_sc = dropdown_obj.AddComponent<Creation_DropDown_UI>();
         var create_obj = Make("Create", default, menu_panel);
         var create = create_obj.AddComponent<Button>();
