@@ -108,6 +108,14 @@ public class WeaponTests : Stage
         Input.Press(KeyCode.Mouse1);
         Run(0.04f);
         Assert.True(Vector3.Dot(hand.up, (Aim.Line_of_sight() - hand.position).normalized) > 0.999f);
+        Input.SetAxis("Mouse X", 38);
+        Input.SetAxis("Mouse Y", -20);
+        Run(0.02f);
+        Input.SetAxis("Mouse X", 0);
+        Input.SetAxis("Mouse Y", 0);
+        Run(0.04f);
+        Assert.Equal(0, Aim.Line_of_sight().y, 3);
+        Assert.True(Vector3.Dot(hand.up, (Aim.Line_of_sight() - hand.position).normalized) > 0.999f);
     }
 
     [Fact]
@@ -329,9 +337,11 @@ public class WeaponTests : Stage
         Assert.Equal(2, blade.position.z, 3);
         Assert.Equal(0, blade.position.y, 3);
         var start = blade.position;
+        Move("Drone", start + blade.forward * 15);
         Run(0.02f);
         Assert.Equal(1000 * 0.02f, Vector3.Distance(start, blade.position), 3);
         Assert.Equal(500, Turret.hp);
+        Assert.Equal(100, Get<Enemy_common>("Drone").hp);
         Assert.Equal(1530, Player.amount_fragments);
         Run(0.2f);
         Assert.InRange(blade.Find("bottom").position.y, 0, 2);
@@ -372,5 +382,10 @@ public class WeaponTests : Stage
         Assert.Equal("Ready", Get<Text>("Missile skill").text);
         Run(0.5f);
         Assert.Equal("Ready", Get<Text>("Ring skill").text);
+        Run(5);
+        Tap(KeyCode.E);
+        Run(0.1f);
+        Assert.True(Get<Use_Megablade>("Megablade launcher").shot_time < 0);
+        Assert.Equal(0, Get<Image>("Mega gauge").fillAmount);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not the engine's own code): plain physics. Bodies move by their
-// velocity, feel gravity and forces, stand on static colliders; triggers and raycasts use the axis-aligned
-// box around each turned box.
+// velocity, feel gravity and forces, stand on static colliders (by the axis-aligned box around each turned
+// box); triggers and raycasts test the turned boxes themselves.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -52,7 +52,18 @@ namespace UnityEngine
     {
         public bool enabled = true, isTrigger;
 
-        internal abstract void Bounds(out Vector3 min, out Vector3 max);
+        /// <summary>The turned box: its middle, its three face directions and its half size along each.</summary>
+        internal abstract void Box(out Vector3 middle, out Vector3[] axes, out float[] half);
+
+        /// <summary>The axis-aligned box around the turned box.</summary>
+        internal void Bounds(out Vector3 min, out Vector3 max)
+        {
+            Box(out var middle, out var axes, out var half);
+            var reach = Vector3.zero;
+            for (int i = 0; i < 3; i++) reach += new Vector3(Mathf.Abs(axes[i].x), Mathf.Abs(axes[i].y), Mathf.Abs(axes[i].z)) * half[i];
+            min = middle - reach;
+            max = middle + reach;
+        }
 
         public Vector3 ClosestPoint(Vector3 position)
         {
@@ -60,33 +71,36 @@ namespace UnityEngine
             return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
         }
 
+        /// <summary>The two turned boxes meet: no face direction of either, nor a cross product of two, parts them.</summary>
         internal bool Overlaps(Collider other)
         {
-            Bounds(out var a_min, out var a_max);
-            other.Bounds(out var b_min, out var b_max);
-            return Overlap(a_min, a_max, b_min, b_max);
+            Box(out var a, out var a_axes, out var a_half);
+            other.Box(out var b, out var b_axes, out var b_half);
+            var crosses = a_axes.SelectMany(u => b_axes.Select(v => Vector3.Cross(u, v))).Where(l => l.magnitude > 1e-3f);
+            foreach (var l in a_axes.Concat(b_axes).Concat(crosses))
+                if (Mathf.Abs(Vector3.Dot(b - a, l)) >= Reach(a_axes, a_half, l) + Reach(b_axes, b_half, l)) return false;
+            return true;
         }
+
+        static float Reach(Vector3[] axes, float[] half, Vector3 l) =>
+            half[0] * Mathf.Abs(Vector3.Dot(axes[0], l)) + half[1] * Mathf.Abs(Vector3.Dot(axes[1], l)) + half[2] * Mathf.Abs(Vector3.Dot(axes[2], l));
 
         internal static bool Overlap(Vector3 a_min, Vector3 a_max, Vector3 b_min, Vector3 b_max) =>
             a_min.x < b_max.x && a_max.x > b_min.x && a_min.y < b_max.y && a_max.y > b_min.y && a_min.z < b_max.z && a_max.z > b_min.z;
     }
 
-    /// <summary>Scaled and turned with its object; its bounds are the axis-aligned box around the turned one.</summary>
+    /// <summary>Scaled and turned with its object.</summary>
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
 
-        internal override void Bounds(out Vector3 min, out Vector3 max)
+        internal override void Box(out Vector3 middle, out Vector3[] axes, out float[] half)
         {
-            var c = transform.TransformPoint(center);
-            var half = Vector3.zero;
-            foreach (var edge in new[] { Vector3.right * size.x, Vector3.up * size.y, Vector3.forward * size.z })
-            {
-                var e = transform.rotation * Vector3.Scale(transform.lossyScale, edge) / 2;
-                half += new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
-            }
-            min = c - half;
-            max = c + half;
+            middle = transform.TransformPoint(center);
+            var rotation = transform.rotation;
+            axes = new[] { rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward };
+            var scaled = Vector3.Scale(transform.lossyScale, size);
+            half = new[] { Mathf.Abs(scaled.x) / 2, Mathf.Abs(scaled.y) / 2, Mathf.Abs(scaled.z) / 2 };
         }
     }
 
@@ -124,11 +138,12 @@ namespace UnityEngine
                 body.Step(dt);
                 var own = body.GetComponent<Collider>();
                 if (own == null || !own.enabled || own.isTrigger) continue;
-                foreach (var floor in ground.Where(own.Overlaps))
+                foreach (var floor in ground)
                 {
-                    own.Bounds(out var min, out _);
-                    floor.Bounds(out _, out var max);
-                    body.transform.position += new Vector3(0, max.y - min.y, 0);
+                    own.Bounds(out var min, out var max);
+                    floor.Bounds(out var floor_min, out var floor_max);
+                    if (!Collider.Overlap(min, max, floor_min, floor_max)) continue;
+                    body.transform.position += new Vector3(0, floor_max.y - min.y, 0);
                     if (body.velocity.y < 0) body.velocity.y = 0;
                 }
             }
@@ -147,7 +162,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     var pair = (colliders[i], colliders[j]);
-                    if ((pair.Item1.isTrigger || pair.Item2.isTrigger) && Collider.Overlap(min[i], max[i], min[j], max[j]))
+                    if ((pair.Item1.isTrigger || pair.Item2.isTrigger) && Collider.Overlap(min[i], max[i], min[j], max[j])
+                        && colliders[i].Overlaps(colliders[j]))
                     {
                         now.Add(pair);
                         if (!overlaps.Contains(pair)) entered.Add(pair);
@@ -177,15 +193,13 @@ namespace UnityEngine
             float best = maxDistance;
             foreach (var c in Colliders())
             {
-                c.Bounds(out var min, out var max);
+                c.Box(out var middle, out var axes, out var half);
                 float near = 0, far = float.PositiveInfinity;
                 bool inside = true, miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)
                 {
-                    float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                    float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-                    float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-                    float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+                    float o = Vector3.Dot(origin - middle, axes[axis]), v = Vector3.Dot(d, axes[axis]);
+                    float lo = -half[axis], hi = half[axis];
                     inside &= o > lo && o < hi;
                     if (System.Math.Abs(v) < 1e-9f)
                     {

@@ -57,7 +57,9 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public float fillAmount = 1f;
+        float m_fill = 1f;
+
+        public float fillAmount { get => m_fill; set => m_fill = Mathf.Clamp(value, 0f, 1f); }
     }
 
     public class Slider : UIBehaviour
