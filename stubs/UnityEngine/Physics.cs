@@ -59,8 +59,7 @@ namespace UnityEngine
         internal void Bounds(out Vector3 min, out Vector3 max)
         {
             Box(out var middle, out var axes, out var half);
-            var reach = Vector3.zero;
-            for (int i = 0; i < 3; i++) reach += new Vector3(Mathf.Abs(axes[i].x), Mathf.Abs(axes[i].y), Mathf.Abs(axes[i].z)) * half[i];
+            var reach = new Vector3(Reach(axes, half, Vector3.right), Reach(axes, half, Vector3.up), Reach(axes, half, Vector3.forward));
             min = middle - reach;
             max = middle + reach;
         }
