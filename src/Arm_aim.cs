@@ -35,9 +35,12 @@ public class Arm_aim : MonoBehaviour
                 }
                 else
                 {
-                    // Re-targeting every frame resets before_position, so the lead velocity is
-                    // always zero and aim goes to the target's current position.
-                    D_S_sc.Change_target(camera_aim_script.target_object);
+                    // Re-targets only when the target changes, since Change_target resets the
+                    // lead velocity.
+                    if(D_S_sc.target_object != camera_aim_script.target_object)
+                    {
+                        D_S_sc.Change_target(camera_aim_script.target_object);
+                    }
                     this.transform.LookAt(D_S_sc.after_position);
                 }
             }

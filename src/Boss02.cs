@@ -47,6 +47,7 @@ public class Boss02 : MonoBehaviour
     public float hp = 20000f;
     public float max_hp;
     bool repaired;
+    bool repairing;
     /// <summary>
     /// public GameObjects
     /// </summary>
@@ -97,9 +98,9 @@ public class Boss02 : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Absolute world coordinates are compared against the sum of limit and start. With start x
-        // = 10 and a limit of 50, the boss is out when x > 60 or x < -60.
-        if(Mathf.Abs(transform.position.x) > Mathf.Abs(max_position_x + start_position.x) || Mathf.Abs(transform.position.z) > Mathf.Abs(max_position_z + start_position.z))
+        // The arena is centred on the start. With start x = 10 and a limit of 50, the boss is out
+        // when x > 60 or x < -40.
+        if(Mathf.Abs(transform.position.x - start_position.x) > max_position_x || Mathf.Abs(transform.position.z - start_position.z) > max_position_z)
         {
             is_out = true;
         }
@@ -129,8 +130,9 @@ public class Boss02 : MonoBehaviour
             }
         }
         before_judge = is_out;
-        // choose_attack is cleared here and set again only when the chosen coroutine finishes.
-        if(choose_attack)
+        // choose_attack is cleared here and set again only when the chosen coroutine finishes. No
+        // attack is chosen while the repair runs.
+        if(choose_attack && !repairing)
         {
             choose_attack = false;
             // rand ≤ 0.1 fires missiles. From 0.1 to 0.2 it fires lasers. Above 0.2 it drops
@@ -458,6 +460,7 @@ public class Boss02 : MonoBehaviour
     {
         // Set first so the next FixedUpdate cannot start a second repair.
         repaired = true;
+        repairing = true;
         barrier.SetActive(true);
 
         choose_attack = false;
@@ -532,6 +535,7 @@ public class Boss02 : MonoBehaviour
             }
         }
         barrier.SetActive(false);
+        repairing = false;
         choose_attack = true;
         
         

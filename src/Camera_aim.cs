@@ -130,6 +130,8 @@ public class Camera_aim : MonoBehaviour
         int a = 0;
         foreach(GameObject lockon in lockon_objects)
         {
+            // Lock-ons past the last marker instance stay locked but are not drawn.
+            if(a >= markers_for_multi.Count) break;
             // A destroyed lock-on compares equal to null, so its marker is hidden. Its slot stays
             // in the list, which keeps the marker indices aligned.
             if(lockon != null)
@@ -170,10 +172,11 @@ public class Camera_aim : MonoBehaviour
 
     /// <summary>
     /// Assigns a new list rather than clearing, so any other holder of the old list keeps its
-    /// entries.
+    /// entries. The markers of the old lock-ons are hidden.
     /// </summary>
     public void ResetList(){
         lockon_objects = new List<GameObject>();
+        foreach(GameObject marker in markers_for_multi) marker.SetActive(false);
     }
 
 

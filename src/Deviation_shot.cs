@@ -53,7 +53,8 @@ public class Deviation_shot : MonoBehaviour
     }
 
     /// <summary>
-    /// Resetting before_position discards the old target's motion; Arm_aim calls this every frame.
+    /// Resetting before_position discards the old target's motion; Arm_aim calls this when its
+    /// target changes.
     /// </summary>
     public void Change_target(GameObject next_target)
     {

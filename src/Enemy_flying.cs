@@ -51,11 +51,10 @@ public class Enemy_flying : MonoBehaviour
             }
 
             Quaternion start_rotation = this.transform.rotation;
-            // The y component is the enemy's own height, not a difference, so the look direction
-            // tilts with altitude instead of staying level.
+            // Faces the player, pitching by the height difference.
             Quaternion target_rotaton = Quaternion.LookRotation(new Vector3(
                                         player_obj.transform.position.x - this.transform.position.x,
-                                        this.transform.position.y,
+                                        player_obj.transform.position.y - this.transform.position.y,
                                         player_obj.transform.position.z - this.transform.position.z));
             Quaternion rotation_quaternion = Quaternion.RotateTowards(start_rotation, target_rotaton, rot_speed * Time.deltaTime);
 
@@ -102,21 +101,21 @@ public class Enemy_flying : MonoBehaviour
 
         // Awakening waits until spin is low: z roll is cut, then the body is nudged until its z
         // angle lies within 30 degrees.
-        if(rb.angularVelocity.x < 2)
+        if(Mathf.Abs(rb.angularVelocity.x) < 2)
         {
-            if(rb.angularVelocity.y < 2)
+            if(Mathf.Abs(rb.angularVelocity.y) < 2)
             {
-                if(rb.angularVelocity.z > 2)
+                if(Mathf.Abs(rb.angularVelocity.z) > 2)
                 {
                     rb.angularVelocity *= 0;
                 }
                 else
                 {
-                    // eulerAngles.z is 0 to 360, so the > -30 test always passes and angles from
-                    // 330 up take the else branch that rotates them further.
-                    if(this.transform.eulerAngles.z < 30 )
+                    // eulerAngles.z is 0 to 360, so it is read as -180 to 180 for the tests below.
+                    float roll = this.transform.eulerAngles.z > 180 ? this.transform.eulerAngles.z - 360 : this.transform.eulerAngles.z;
+                    if(roll < 30 )
                     {
-                        if(this.transform.eulerAngles.z > -30)
+                        if(roll > -30)
                         {
                             animator.SetTrigger("open_trigger");
                             rb.useGravity = false;

@@ -60,7 +60,7 @@ public class Enemy_ground : MonoBehaviour
             }
 
             Quaternion start_rotation = this.transform.rotation;
-            // Same as the flying enemy: y is the turret's own height, not a difference.
+            // y is the turret's own height, not a difference.
             Quaternion target_rotaton = Quaternion.LookRotation(new Vector3(
                                         player_object.transform.position.x - this.transform.position.x,
                                         this.transform.position.y,
@@ -77,21 +77,22 @@ public class Enemy_ground : MonoBehaviour
             
         }
 
-        if(rb.angularVelocity.x < 2)
+        if(Mathf.Abs(rb.angularVelocity.x) < 2)
         {
-            if(rb.angularVelocity.y < 2)
+            if(Mathf.Abs(rb.angularVelocity.y) < 2)
             {
-                if(rb.angularVelocity.z > 2)
+                if(Mathf.Abs(rb.angularVelocity.z) > 2)
                 {
                     rb.angularVelocity *= 0;
                 }
                 else
                 {
-                    // Window of under 1 degree; eulerAngles.z is never negative, so values near
-                    // 360 are rotated further by the else branch.
-                    if(this.transform.eulerAngles.z < 1 )
+                    // Window of under 1 degree; eulerAngles.z is 0 to 360, so it is read as -180 to
+                    // 180 for the tests below.
+                    float roll = this.transform.eulerAngles.z > 180 ? this.transform.eulerAngles.z - 360 : this.transform.eulerAngles.z;
+                    if(roll < 1 )
                     {
-                        if(this.transform.eulerAngles.z > -1)
+                        if(roll > -1)
                         {
                             animator.SetTrigger("open_trigger");
                             can_shot = true;

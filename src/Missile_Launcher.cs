@@ -20,6 +20,7 @@ public class Missile_Launcher : MonoBehaviour
     private float shot_span = 0.05f;
     public bool can_shot = true;
     private int number_of_bullets = 8;
+    private bool key1_pending, right_click_pending, stepped;
 
     // Start is called before the first frame update
     void Start()
@@ -28,18 +29,32 @@ public class Missile_Launcher : MonoBehaviour
         camera_aim_script = Camera.main.GetComponent<Camera_aim>();
     }
 
+    void Update()
+    {
+        // Keeps a press from a frame with no physics step for the next step; none while time is
+        // stopped.
+        key1_pending = key1_pending || Input.GetKeyDown(KeyCode.Alpha1) && !stepped && Time.timeScale > 0;
+        right_click_pending = right_click_pending || Input.GetMouseButtonDown(1) && !stepped && Time.timeScale > 0;
+        stepped = false;
+    }
+
     void FixedUpdate()
     {
         target_obj = camera_aim_script.target_object;
+        // A press is read by the first physics step of its frame, or by the next step if its frame
+        // had none.
+        bool key1_pressed = Input.GetKeyDown(KeyCode.Alpha1) && !stepped || key1_pending;
+        bool right_click = Input.GetMouseButtonDown(1) && !stepped || right_click_pending;
+        stepped = true;
+        key1_pending = right_click_pending = false;
 
         // While either this launcher or the player cannot shoot, the lock-on list is cleared every
         // physics step.
         if(can_shot == true && player_sc.can_shot == true)
         {
-            // GetKeyDown and GetKeyUp read in FixedUpdate can miss presses that fall between
-            // physics steps; the check below releases multi mode anyway once the key is no longer
-            // held.
-            if(Input.GetKeyDown(KeyCode.Alpha1))
+            // GetKeyUp read in FixedUpdate can miss a release that falls between physics steps;
+            // the check below releases multi mode anyway once the key is no longer held.
+            if(key1_pressed)
             {
                 camera_aim_script.multi_mode = true;
             }
@@ -67,7 +82,7 @@ public class Missile_Launcher : MonoBehaviour
         }
 
         // Right click cancels the lock-on without firing.
-        if(Input.GetMouseButtonDown(1))
+        if(right_click)
         {
             camera_aim_script.multi_mode = false;
             camera_aim_script.ResetList();

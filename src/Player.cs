@@ -48,6 +48,7 @@ public class Player : MonoBehaviour
     private float exit_time = 0.5f;
 
     public bool can_shot = true;
+    private bool space_pending, e_pending, stepped;
     // Start is called before the first frame update
     void Start()
     {   
@@ -73,6 +74,12 @@ public class Player : MonoBehaviour
         float input_y = Input.GetAxis("Vertical");
         bool jump_flag = Input.GetKey(KeyCode.Space);
         bool thrust_flag = Input.GetKey(KeyCode.LeftShift);
+        // A press is read by the first physics step of its frame, or by the next step if its frame
+        // had none.
+        bool boost_pressed = Input.GetKeyDown(KeyCode.Space) && !stepped || space_pending;
+        bool swing_pressed = Input.GetKeyDown(KeyCode.E) && !stepped || e_pending;
+        stepped = true;
+        space_pending = e_pending = false;
 
 
         
@@ -81,8 +88,8 @@ public class Player : MonoBehaviour
         float b = input_y * speed * Time.deltaTime;
 
 
-        // Once the manager disables movement, both flags are set false here, but the attack-state
-        // branch below turns them back on whenever the animator is not in an Attack state.
+        // Once the manager disables movement, both flags are set false here and stay false until
+        // it enables movement again.
         if(manager_sc.enable_move == false)
             {
                 can_move = false;
@@ -139,7 +146,7 @@ public class Player : MonoBehaviour
             }
 
             //エネルギーが0以下になっておらず、スペースキーが入力された時
-            if(amount_energy > 0 && enable_use_energy == true && Input.GetKeyDown(KeyCode.Space))
+            if(amount_energy > 0 && enable_use_energy == true && boost_pressed)
             {
                 // A boost needs movement input; pressing space while standing still does nothing.
                 if(input_x != 0 || input_y != 0)
@@ -186,7 +193,7 @@ public class Player : MonoBehaviour
             Use_Weapon w = C_M_UI_sc.lefthand_obj.GetComponent<Use_Weapon>();
             // The weapon type is chosen by the GameObject name: "sword" plays the swipe animation,
             // anything else plays the swing.
-            if(Input.GetKeyDown(KeyCode.E) &&  C_M_UI_sc.enable_use_weapon == true)
+            if(swing_pressed &&  C_M_UI_sc.enable_use_weapon == true)
             {
                 //メインウェポンのタイプに応じて、振るタイプを変える
                 if(w.selected_weapon.name == "sword")
@@ -230,7 +237,7 @@ public class Player : MonoBehaviour
                     boost_now = false;
                 }
             }
-            else
+            else if(manager_sc.enable_move)
             {
                 can_move = true;
                 can_shot = true;
@@ -244,16 +251,23 @@ public class Player : MonoBehaviour
             }
         }
         //ゲームオーバーした時
-        else
+        else if(gameover)
         {
-            // Reached on both game over and game clear, so a clear also shows the game-over UI and
-            // the break effects.
             gameover_UI.GetComponent<Gameover_UI>().gameover = true;
             smoke_effect.SetActive(true);
             break_effect.SetActive(true);
             animator.SetBool("is_gameover", true);
         }
         
+    }
+
+    void Update()
+    {
+        // Keeps a press from a frame with no physics step for the next step; none while time is
+        // stopped.
+        space_pending = space_pending || Input.GetKeyDown(KeyCode.Space) && !stepped && Time.timeScale > 0;
+        e_pending = e_pending || Input.GetKeyDown(KeyCode.E) && !stepped && Time.timeScale > 0;
+        stepped = false;
     }
 
     //コルーチンを使って挙動を記述

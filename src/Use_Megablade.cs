@@ -20,6 +20,7 @@ public class Use_Megablade : MonoBehaviour
     float t = 5f;
     public bool can_shot = true;
     public float shot_time;
+    bool key3_pending, stepped;
 
     // Start is called before the first frame update
     void Start()
@@ -30,9 +31,22 @@ public class Use_Megablade : MonoBehaviour
         manager_sc = GameObject.FindGameObjectWithTag("Manager").GetComponent<Manager>();
     }
 
+    void Update()
+    {
+        // Keeps a press from a frame with no physics step for the next step; none while time is
+        // stopped.
+        key3_pending = key3_pending || Input.GetKeyDown(KeyCode.Alpha3) && !stepped && Time.timeScale > 0;
+        stepped = false;
+    }
+
     void FixedUpdate()
     {
         t += Time.deltaTime;
+        // A press is read by the first physics step of its frame, or by the next step if its frame
+        // had none.
+        bool key3_pressed = Input.GetKeyDown(KeyCode.Alpha3) && !stepped || key3_pending;
+        stepped = true;
+        key3_pending = false;
 
         if(t >= shot_span && player_sc.can_shot == true)
         {
@@ -69,7 +83,7 @@ public class Use_Megablade : MonoBehaviour
 
         
         //出す条件を記述(キー3、クールタイム、総燃料が1000以上、moveがtrue)
-        if(Input.GetKeyDown(KeyCode.Alpha3) && can_shot == true && player_sc.amount_fragments >= 1000 && manager_sc.enable_move == true)
+        if(key3_pressed && can_shot == true && player_sc.amount_fragments >= 1000 && manager_sc.enable_move == true)
         {
             GameObject m = Instantiate(megablade_prefab, this.transform.position, this.transform.rotation);
             // Blade size scales with the player's height above the floor, e.g. 6 units above gives

@@ -16,6 +16,7 @@ public class Use_ringblade : MonoBehaviour
     public float shot_time;
 
     public bool can_shot = true;
+    private bool key2_pending, stepped;
     // Start is called before the first frame update
     void Start()
     {
@@ -23,9 +24,22 @@ public class Use_ringblade : MonoBehaviour
         player_sc = player.transform.GetComponent<Player>();
     }
 
+    void Update()
+    {
+        // Keeps a press from a frame with no physics step for the next step; none while time is
+        // stopped.
+        key2_pending = key2_pending || Input.GetKeyDown(KeyCode.Alpha2) && !stepped && Time.timeScale > 0;
+        stepped = false;
+    }
+
     void FixedUpdate()
     {
         t -= Time.deltaTime;
+        // A press is read by the first physics step of its frame, or by the next step if its frame
+        // had none.
+        bool key2_pressed = Input.GetKeyDown(KeyCode.Alpha2) && !stepped || key2_pending;
+        stepped = true;
+        key2_pending = false;
         
         if(t < 0)
         {
@@ -33,7 +47,7 @@ public class Use_ringblade : MonoBehaviour
 
         
             // Needs strictly more than 100 fragments, although a throw subtracts exactly 100.
-            if(Input.GetKeyDown(KeyCode.Alpha2) && player_sc.can_shot == true && player_sc.amount_fragments > 100)
+            if(key2_pressed && player_sc.can_shot == true && player_sc.amount_fragments > 100)
             {
                 // offsets must hold at least two entries; n switches between index 0 and 1.
                 if(n == 0)

@@ -34,8 +34,8 @@ public class Write_result : MonoBehaviour
     IEnumerator open_result()
     {
         yield return new WaitForSeconds(0.5f);
-        // Minutes, then leftover seconds, e.g. 135 gives "2:15".
-        time_text.text = "" + Mathf.Floor(result_time/60) + ":" + (result_time - (Mathf.Floor(result_time / 60) * 60));
+        // Minutes, then whole leftover seconds in two digits, e.g. 125.4 gives "2:05".
+        time_text.text = "" + Mathf.Floor(result_time/60) + ":" + Mathf.Floor(result_time - (Mathf.Floor(result_time / 60) * 60)).ToString("00");
         yield return new WaitForSeconds(0.5f);
         fragments_text.text = "" + result_fragments;
         yield return new WaitForSeconds(0.5f);

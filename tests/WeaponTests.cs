@@ -123,6 +123,7 @@ public class WeaponTests : Stage
     {
         Load("stage01");
         Move("Turret", new Vector3(500, 1, 0));
+        Move("Drone", new Vector3(-500, 3, 0));
         Input.Press(KeyCode.Mouse0);
         Run(1);
         Assert.Equal(7, Count("Bullet(Clone)"));
