@@ -96,7 +96,9 @@ public class BossTests : Stage
         Assert.Equal(9000 / 20000f, Get<Slider>("Boss HP").value, 2);
         Run(5);
         Assert.InRange(Boss.hp, 14000, 15000);
-        Run(5.5f);
+        Run(4.8f);
+        Assert.True((bool)Field(Boss, "choose_attack"));
+        Run(0.7f);
         Assert.Null(Find("Barrier"));
         Assert.InRange(Boss.hp, 19900, 20100);
         Boss.hp = 0;
@@ -237,6 +239,7 @@ public class BossTests : Stage
         Run(0.1f);
         Assert.Null(Find("HUD"));
         Assert.True(Player.gameclear);
+        Assert.False(Player.animator.GetBool("is_gameover"));
         Input.Press(KeyCode.Mouse0);
         Run(0.5f);
         Assert.Equal(0, Count("Bullet(Clone)"));

@@ -55,6 +55,8 @@ public class PlayerTests : Stage
         Run(0.22f);
         Assert.Equal(0, body.velocity.x);
         Assert.False(Player.animator.GetBool("is_boost"));
+        PressBetweenSteps(KeyCode.Space);
+        Assert.True(Player.animator.GetBool("is_boost"));
     }
 
     [Fact]
@@ -130,6 +132,10 @@ public class PlayerTests : Stage
         Assert.True(Count("Bullet(Clone)") > 0);
         Assert.True(Vector3.Distance(Camera.main.transform.forward, player.forward) < 0.01f);
         Assert.True(Player.amount_energy > 4700);
+        float energy = Player.amount_energy;
+        Input.Press(KeyCode.E);
+        Engine.Frame(0.04f);
+        Assert.InRange(Player.amount_energy, energy - 500, energy - 480);
     }
 
     [Fact]

@@ -60,6 +60,14 @@ public abstract class Stage : System.IDisposable
         Input.Release(key);
     }
 
+    /// <summary>Holds a key from a frame too short for a fixed step into a frame that has one.</summary>
+    protected static void PressBetweenSteps(KeyCode key)
+    {
+        Input.Press(key);
+        Engine.Frame(0.01f);
+        Engine.Frame(0.01f);
+    }
+
     protected static void Click(string button) => Get<UnityEngine.UI.Button>(button).onClick.Invoke();
 
     protected static T Get<T>(string name) where T : class => GameObject.Find(name).GetComponent<T>();

@@ -52,6 +52,18 @@ public class WeaponTests : Stage
     }
 
     [Fact]
+    public void Lock_ons_past_the_last_marker_are_kept_but_not_drawn()
+    {
+        Build("stage01");
+        Aim.markers.RemoveRange(4, Aim.markers.Count - 4);
+        Move("Boss02", new Vector3(0, 3.5f, 60));
+        Input.Press(KeyCode.Alpha1);
+        Run(0.1f);
+        Assert.Equal(10, Aim.lockon_objects.Count);
+        Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Lock marker")));
+    }
+
+    [Fact]
     public void Bullets_hit_a_one_unit_box_from_any_horizontal_direction()
     {
         Load("tutorial");
@@ -93,6 +105,9 @@ public class WeaponTests : Stage
         var previous = target.transform.position - body.velocity * 0.02f;
         var expected = previous + body.velocity * (Vector3.Distance(Vector3.zero, previous) * 1.1f / 60);
         Assert.True(Vector3.Distance(expected, lead.after_position) < 0.01f);
+        Get<Rigidbody>("Turret").velocity = new Vector3(10, 0, 0);
+        Run(0.1f);
+        Assert.InRange(Get<Deviation_shot>("Right hand").after_position.x - Find("Turret").transform.position.x, 3, 3.6f);
     }
 
     [Fact]
@@ -289,6 +304,8 @@ public class WeaponTests : Stage
         Input.Release(KeyCode.Alpha1);
         Run(0.2f);
         Assert.Equal(1000, Player.amount_fragments);
+        PressBetweenSteps(KeyCode.Alpha1);
+        Assert.True(Aim.multi_mode);
     }
 
     [Fact]
@@ -315,12 +332,15 @@ public class WeaponTests : Stage
     }
 
     [Fact]
-    public void No_ring_blade_without_more_than_100_fragments()
+    public void Ring_blade_needs_more_than_100_fragments_and_takes_a_press_between_steps()
     {
         Load("stage01");
         Player.amount_fragments = 100;
         Tap(KeyCode.Alpha2);
         Assert.Equal(0, Count("Ring blade(Clone)"));
+        Player.amount_fragments = 101;
+        PressBetweenSteps(KeyCode.Alpha2);
+        Assert.Equal(1, Count("Ring blade(Clone)"));
     }
 
     [Fact]
@@ -366,6 +386,9 @@ public class WeaponTests : Stage
         Run(5);
         Tap(KeyCode.Alpha3);
         Assert.Equal(2, Count("Megablade(Clone)"));
+        Player.amount_fragments = 1000;
+        PressBetweenSteps(KeyCode.Alpha3);
+        Assert.Equal(3, Count("Megablade(Clone)"));
     }
 
     [Fact]

@@ -47,6 +47,9 @@ public class WorldTests : Stage
         Run(0.5f);
         Assert.True((bool)Field(Get<Enemy_ground>("Turret"), "can_shot"));
         Assert.Equal(0, Find("Turret").transform.eulerAngles.z);
+        var rolled = Object.Instantiate(Get<Boss02>("Boss02").tank_prefab, new Vector3(0, 1, 20), Quaternion.Euler(0, 0, 355));
+        Run(0.5f);
+        Assert.True((bool)Field(rolled.GetComponent<Enemy_ground>(), "can_shot"));
     }
 
     [Fact]
@@ -73,6 +76,9 @@ public class WorldTests : Stage
         Run(0.06f);
         Assert.True(drone == null);
         Assert.Equal(50, Player.amount_fragments);
+        var rolled = Object.Instantiate(Get<Boss02>("Boss02").drone_prefab, new Vector3(0, 5, 40), Quaternion.Euler(0, 0, 345));
+        Run(0.1f);
+        Assert.True((bool)Field(rolled.GetComponent<Enemy_flying>(), "awaken"));
     }
 
     [Fact]
