@@ -20,7 +20,8 @@ public class Missile_Launcher : MonoBehaviour
     private float shot_span = 0.05f;
     public bool can_shot = true;
     private int number_of_bullets = 8;
-    private bool key1_pending, right_click_pending, stepped;
+    private Fixed_step_press key1_press = new Fixed_step_press(KeyCode.Alpha1);
+    private Fixed_step_press right_click_press = new Fixed_step_press(KeyCode.Mouse1);
 
     // Start is called before the first frame update
     void Start()
@@ -31,22 +32,15 @@ public class Missile_Launcher : MonoBehaviour
 
     void Update()
     {
-        // Keeps a press from a frame with no physics step for the next step; none while time is
-        // stopped.
-        key1_pending = key1_pending || Input.GetKeyDown(KeyCode.Alpha1) && !stepped && Time.timeScale > 0;
-        right_click_pending = right_click_pending || Input.GetMouseButtonDown(1) && !stepped && Time.timeScale > 0;
-        stepped = false;
+        key1_press.Update();
+        right_click_press.Update();
     }
 
     void FixedUpdate()
     {
         target_obj = camera_aim_script.target_object;
-        // A press is read by the first physics step of its frame, or by the next step if its frame
-        // had none.
-        bool key1_pressed = Input.GetKeyDown(KeyCode.Alpha1) && !stepped || key1_pending;
-        bool right_click = Input.GetMouseButtonDown(1) && !stepped || right_click_pending;
-        stepped = true;
-        key1_pending = right_click_pending = false;
+        bool key1_pressed = key1_press.Read();
+        bool right_click = right_click_press.Read();
 
         // While either this launcher or the player cannot shoot, the lock-on list is cleared every
         // physics step.

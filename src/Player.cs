@@ -48,7 +48,8 @@ public class Player : MonoBehaviour
     private float exit_time = 0.5f;
 
     public bool can_shot = true;
-    private bool space_pending, e_pending, stepped;
+    private Fixed_step_press space_press = new Fixed_step_press(KeyCode.Space);
+    private Fixed_step_press e_press = new Fixed_step_press(KeyCode.E);
     // Start is called before the first frame update
     void Start()
     {   
@@ -74,12 +75,8 @@ public class Player : MonoBehaviour
         float input_y = Input.GetAxis("Vertical");
         bool jump_flag = Input.GetKey(KeyCode.Space);
         bool thrust_flag = Input.GetKey(KeyCode.LeftShift);
-        // A press is read by the first physics step of its frame, or by the next step if its frame
-        // had none.
-        bool boost_pressed = Input.GetKeyDown(KeyCode.Space) && !stepped || space_pending;
-        bool swing_pressed = Input.GetKeyDown(KeyCode.E) && !stepped || e_pending;
-        stepped = true;
-        space_pending = e_pending = false;
+        bool boost_pressed = space_press.Read();
+        bool swing_pressed = e_press.Read();
 
 
         
@@ -263,11 +260,8 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-        // Keeps a press from a frame with no physics step for the next step; none while time is
-        // stopped.
-        space_pending = space_pending || Input.GetKeyDown(KeyCode.Space) && !stepped && Time.timeScale > 0;
-        e_pending = e_pending || Input.GetKeyDown(KeyCode.E) && !stepped && Time.timeScale > 0;
-        stepped = false;
+        space_press.Update();
+        e_press.Update();
     }
 
     //コルーチンを使って挙動を記述

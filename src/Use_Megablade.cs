@@ -20,7 +20,7 @@ public class Use_Megablade : MonoBehaviour
     float t = 5f;
     public bool can_shot = true;
     public float shot_time;
-    bool key3_pending, stepped;
+    Fixed_step_press key3_press = new Fixed_step_press(KeyCode.Alpha3);
 
     // Start is called before the first frame update
     void Start()
@@ -33,20 +33,13 @@ public class Use_Megablade : MonoBehaviour
 
     void Update()
     {
-        // Keeps a press from a frame with no physics step for the next step; none while time is
-        // stopped.
-        key3_pending = key3_pending || Input.GetKeyDown(KeyCode.Alpha3) && !stepped && Time.timeScale > 0;
-        stepped = false;
+        key3_press.Update();
     }
 
     void FixedUpdate()
     {
         t += Time.deltaTime;
-        // A press is read by the first physics step of its frame, or by the next step if its frame
-        // had none.
-        bool key3_pressed = Input.GetKeyDown(KeyCode.Alpha3) && !stepped || key3_pending;
-        stepped = true;
-        key3_pending = false;
+        bool key3_pressed = key3_press.Read();
 
         if(t >= shot_span && player_sc.can_shot == true)
         {

@@ -16,7 +16,7 @@ public class Use_ringblade : MonoBehaviour
     public float shot_time;
 
     public bool can_shot = true;
-    private bool key2_pending, stepped;
+    private Fixed_step_press key2_press = new Fixed_step_press(KeyCode.Alpha2);
     // Start is called before the first frame update
     void Start()
     {
@@ -26,20 +26,13 @@ public class Use_ringblade : MonoBehaviour
 
     void Update()
     {
-        // Keeps a press from a frame with no physics step for the next step; none while time is
-        // stopped.
-        key2_pending = key2_pending || Input.GetKeyDown(KeyCode.Alpha2) && !stepped && Time.timeScale > 0;
-        stepped = false;
+        key2_press.Update();
     }
 
     void FixedUpdate()
     {
         t -= Time.deltaTime;
-        // A press is read by the first physics step of its frame, or by the next step if its frame
-        // had none.
-        bool key2_pressed = Input.GetKeyDown(KeyCode.Alpha2) && !stepped || key2_pending;
-        stepped = true;
-        key2_pending = false;
+        bool key2_pressed = key2_press.Read();
         
         if(t < 0)
         {
