@@ -72,7 +72,7 @@ public class Boss01 : MonoBehaviour
                 Debug.Log("Shot " + i);
                 // Aims at the player's position at the moment of firing.
                 gunbit_objects[i].transform.LookAt(target_object.transform.position);
-                GameObject bullet = Instantiate(bullet_prefab, gunbit_objects[i].transform.position, gunbit_objects[i].transform.rotation);
+                Instantiate(bullet_prefab, gunbit_objects[i].transform.position, gunbit_objects[i].transform.rotation);
             }
             else
             {

@@ -271,11 +271,11 @@ public class Boss02 : MonoBehaviour
                     laser_t = 0f;
                     if(repaired)
                     {
-                        GameObject laser = Instantiate(laser_prefab_R, x.transform.position, x.transform.rotation);
+                        Instantiate(laser_prefab_R, x.transform.position, x.transform.rotation);
                     }
                     else
                     {
-                        GameObject laser = Instantiate(laser_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(laser_prefab, x.transform.position, x.transform.rotation);
                     }
                 }
             }
@@ -298,7 +298,7 @@ public class Boss02 : MonoBehaviour
                     Enemy_common E_C_sc = x.transform.GetComponent<Enemy_common>();
                     if(E_C_sc.hp > 0)
                     {
-                        GameObject missile = Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
                     }
                     
@@ -317,13 +317,13 @@ public class Boss02 : MonoBehaviour
                     Enemy_common E_C_sc = x.transform.GetComponent<Enemy_common>();
                     if(E_C_sc.hp > 0)
                     {
-                        GameObject missile = Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        GameObject missile_2 = Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        GameObject missile_3 = Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        GameObject missile_4 = Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
                     }
                     
                 }
@@ -351,12 +351,12 @@ public class Boss02 : MonoBehaviour
                 {
                     if(repaired)
                     {
-                        GameObject laser = Instantiate(laser_prefab_R, laser_pos.position, laser_pos.rotation);
+                        Instantiate(laser_prefab_R, laser_pos.position, laser_pos.rotation);
                         yield return new WaitForSeconds(0.2f);
                     }
                     else
                     {
-                        GameObject laser = Instantiate(laser_prefab, laser_pos.position, laser_pos.rotation);
+                        Instantiate(laser_prefab, laser_pos.position, laser_pos.rotation);
                         yield return new WaitForSeconds(0.2f);
                     }
                 }
@@ -378,12 +378,12 @@ public class Boss02 : MonoBehaviour
                 {
                     if(repaired)
                     {
-                        GameObject laser = Instantiate(laser03_prefab_R, laser_pos.position, laser_pos.rotation);
+                        Instantiate(laser03_prefab_R, laser_pos.position, laser_pos.rotation);
                         yield return new WaitForSeconds(0.3f);
                     }
                     else
                     {
-                        GameObject laser = Instantiate(laser03_prefab, laser_pos.position, laser_pos.rotation);
+                        Instantiate(laser03_prefab, laser_pos.position, laser_pos.rotation);
                         yield return new WaitForSeconds(0.3f);
                     }
                 }
@@ -408,11 +408,11 @@ public class Boss02 : MonoBehaviour
                     int rand = Random.Range(0,2);
                     if(rand == 0)
                     {
-                        GameObject tank = Instantiate(tank_prefab, hatch.transform.position, hatch.transform.rotation);
+                        Instantiate(tank_prefab, hatch.transform.position, hatch.transform.rotation);
                     }
                     if(rand == 1)
                     {
-                         GameObject drone = Instantiate(drone_prefab, hatch.transform.position, hatch.transform.rotation);
+                         Instantiate(drone_prefab, hatch.transform.position, hatch.transform.rotation);
                      }                   
                 }
             }

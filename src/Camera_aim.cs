@@ -35,7 +35,6 @@ public class Camera_aim : MonoBehaviour
         // This pixel radius is measured once, so it does not follow later changes to screen size
         // or circle position.
         sight_length = Vector2.Distance(vector_center, vector_right_circle);
-        int i = 0;
         foreach(GameObject marker in markers)
         {
             // One instance per marker prefab. The lock-on at index a is drawn with the instance at
@@ -51,7 +50,6 @@ public class Camera_aim : MonoBehaviour
     void Update()
     {
         int n = enemy_list.Count;
-        float mindis = Mathf.Infinity;
         closest_object = null;
 
         for (int i = 0; i < n; i++)

@@ -41,7 +41,7 @@ public class Missile_E : MonoBehaviour
        if(t >= lifetime)
        {
             E_C_sc.Remove_On_List();
-            GameObject instance = Instantiate(hit_particle, this.transform.position, this.transform.rotation) as GameObject;
+            Instantiate(hit_particle, this.transform.position, this.transform.rotation);
            Destroy(this.gameObject);
        }
 
@@ -53,7 +53,7 @@ public class Missile_E : MonoBehaviour
         // Shot down: spawns the hit effect like an impact.
         if(E_C_sc.dying)
         {
-            GameObject instance = Instantiate(hit_particle, this.transform.position, this.transform.rotation) as GameObject;
+            Instantiate(hit_particle, this.transform.position, this.transform.rotation);
             Destroy(this.gameObject);
         }
     }
@@ -65,13 +65,13 @@ public class Missile_E : MonoBehaviour
             Player player_script = other.transform.GetComponent<Player>();
             player_script.Hit_enemy_bullet(attack);
             E_C_sc.Remove_On_List();
-            GameObject instance = Instantiate(hit_particle, this.transform.position, this.transform.rotation) as GameObject;
+            Instantiate(hit_particle, this.transform.position, this.transform.rotation);
             Destroy(this.gameObject);
         }
         if(other.tag == "Terrain")
         {
             E_C_sc.Remove_On_List();
-            GameObject instance = Instantiate(hit_particle, this.transform.position, this.transform.rotation) as GameObject;
+            Instantiate(hit_particle, this.transform.position, this.transform.rotation);
             Destroy(gameObject);
         }
     }

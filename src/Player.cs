@@ -73,7 +73,6 @@ public class Player : MonoBehaviour
         //プレイヤーが入力した値を受け取る
         float input_x = Input.GetAxis("Horizontal");
         float input_y = Input.GetAxis("Vertical");
-        bool jump_flag = Input.GetKey(KeyCode.Space);
         bool thrust_flag = Input.GetKey(KeyCode.LeftShift);
         bool boost_pressed = space_press.Read();
         bool swing_pressed = e_press.Read();
@@ -139,7 +138,7 @@ public class Player : MonoBehaviour
             {
                 // Faces the camera's forward direction every step except during a boost, so the
                 // boost tilt is not overwritten.
-                transform.LookAt(base.gameObject.transform.position + mainCam.transform.forward);
+                transform.LookAt(this.gameObject.transform.position + mainCam.transform.forward);
             }
 
             //エネルギーが0以下になっておらず、スペースキーが入力された時

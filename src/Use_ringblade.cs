@@ -45,14 +45,14 @@ public class Use_ringblade : MonoBehaviour
                 // offsets must hold at least two entries; n switches between index 0 and 1.
                 if(n == 0)
                 {
-                    GameObject ring = Instantiate(ringblade_prefab, offsets[0].transform.position, offsets[0].transform.rotation);
+                    Instantiate(ringblade_prefab, offsets[0].transform.position, offsets[0].transform.rotation);
                     player_sc.amount_fragments -= 100f;
                     n = 1;
                     t = throw_span;
                 }
                 else
                 {
-                    GameObject ring = Instantiate(ringblade_prefab, offsets[1].transform.position, offsets[1].transform.rotation);
+                    Instantiate(ringblade_prefab, offsets[1].transform.position, offsets[1].transform.rotation);
                     player_sc.amount_fragments -= 100f;
                     n = 0;
                     t = throw_span;
