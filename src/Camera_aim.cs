@@ -37,8 +37,8 @@ public class Camera_aim : MonoBehaviour
         sight_length = Vector2.Distance(vector_center, vector_right_circle);
         foreach(GameObject marker in markers)
         {
-            // One instance per marker prefab. The lock-on at index a is drawn with the instance at
-            // index a, so the two lists stay aligned by position.
+            // One instance per marker prefab. Update draws each lock-on with the instance at the same
+            // index, so the two lists stay aligned by position.
             GameObject created_m = Instantiate(marker, transform.position, transform.rotation);
             created_m.transform.parent = gameObject.transform;
             markers_for_multi.Add(created_m);
@@ -87,16 +87,16 @@ public class Camera_aim : MonoBehaviour
         }
 
         int insights = insight_objects.Count;
-        float mindis2 = Mathf.Infinity;
+        float min_distance = Mathf.Infinity;
         // Picks the in-sight enemy nearest the screen centre.
         for (int i = 0; i < insights; i++)
         {
             Vector2 vector_insights = RectTransformUtility.WorldToScreenPoint(Camera.main, insight_objects[i].transform.position);
             float object_distance = Camera.main.transform.InverseTransformPoint(insight_objects[i].transform.position).z;
             float dis = Vector2.Distance(vector_insights, vector_center);
-            if (dis < mindis2 && object_distance > 0)
+            if (dis < min_distance && object_distance > 0)
             {
-                mindis2 = dis;
+                min_distance = dis;
                 closest_object = insight_objects[i];
             }
         }
@@ -125,25 +125,25 @@ public class Camera_aim : MonoBehaviour
             target_object = null;
         }
 
-        int a = 0;
+        int marker_index = 0;
         foreach(GameObject lockon in lockon_objects)
         {
             // Lock-ons past the last marker instance stay locked but are not drawn.
-            if(a >= markers_for_multi.Count) break;
+            if(marker_index >= markers_for_multi.Count) break;
             // A destroyed lock-on compares equal to null, so its marker is hidden. Its slot stays
             // in the list, which keeps the marker indices aligned.
             if(lockon != null)
             {
                 Vector2 lockon_screen = RectTransformUtility.WorldToScreenPoint(Camera.main, lockon.transform.position);
                 Vector3 lockon_pos = new Vector3(lockon_screen.x, lockon_screen.y, 0.5f);
-                markers_for_multi[a].transform.position = Camera.main.ScreenToWorldPoint(lockon_pos);
-                markers_for_multi[a].SetActive(true);
+                markers_for_multi[marker_index].transform.position = Camera.main.ScreenToWorldPoint(lockon_pos);
+                markers_for_multi[marker_index].SetActive(true);
             }
             else
             {
-                markers_for_multi[a].SetActive(false);
+                markers_for_multi[marker_index].SetActive(false);
             }
-            a++;
+            marker_index++;
         }
 
         insight_objects.Clear();

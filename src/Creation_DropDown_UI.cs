@@ -43,13 +43,13 @@ public class Creation_DropDown_UI : MonoBehaviour
     public void OnValueChanged()
     {
         //いちばんはじめのドロップダウンの値を取得する
-        int num = dd.value;
+        int dd_value = dd.value;
         //その値を"created"にboolの値に返還して代入する
-        bool created = use_weapon_sc.all_weapons[num].GetComponent<Weapon_Status>().created;
+        bool created = use_weapon_sc.all_weapons[dd_value].GetComponent<Weapon_Status>().created;
         C_B_UI_sc.Change_Text(created, dd.value);
         if(created == true)
         {
-            use_weapon_sc.Change_Weapon(num);
+            use_weapon_sc.Change_Weapon(dd_value);
             change_UI();
         }
     }

@@ -80,8 +80,8 @@ public class Player : MonoBehaviour
 
         
 
-        float a = input_x * speed * Time.deltaTime;
-        float b = input_y * speed * Time.deltaTime;
+        float move_x = input_x * speed * Time.deltaTime;
+        float move_z = input_y * speed * Time.deltaTime;
 
 
         // Once the manager disables movement, both flags are set false here and stay false until
@@ -129,7 +129,7 @@ public class Player : MonoBehaviour
             //プレイヤーが移動できるかの判定
             if(can_move == true)
             {
-                this.transform.Translate(a,0,b);
+                this.transform.Translate(move_x,0,move_z);
             }
             
 

@@ -11,7 +11,7 @@ public class Use_Megablade : MonoBehaviour
     GameObject player;
     Player player_sc;
     Manager manager_sc;
-    Vector3 vector1 = new Vector3(0.5f, 0.5f, 0.5f);
+    Vector3 scale_per_height = new Vector3(0.5f, 0.5f, 0.5f);
     Vector3 position_offset = new Vector3(0, -1, 0);
     float shot_span = 5f;
     /// <summary>
@@ -81,7 +81,7 @@ public class Use_Megablade : MonoBehaviour
             GameObject m = Instantiate(megablade_prefab, this.transform.position, this.transform.rotation);
             // Blade size scales with the player's height above the floor, e.g. 6 units above gives
             // scale 3. If the ray missed, hit is default and hit.point is the origin.
-            m.transform.localScale = vector1 * (player.transform.position.y - hit.point.y);
+            m.transform.localScale = scale_per_height * (player.transform.position.y - hit.point.y);
             player_sc.amount_fragments -= 1000;
             t = 0;
         }

@@ -8,7 +8,7 @@ public class Use_ringblade : MonoBehaviour
 {
     private GameObject player;
     private Player player_sc;
-    private int n;
+    private int next_offset;
     public GameObject[] offsets;
     public GameObject ringblade_prefab;
     private float t;
@@ -42,19 +42,19 @@ public class Use_ringblade : MonoBehaviour
             // Needs strictly more than 100 fragments, although a throw subtracts exactly 100.
             if(key2_pressed && player_sc.can_shot == true && player_sc.amount_fragments > 100)
             {
-                // offsets must hold at least two entries; n switches between index 0 and 1.
-                if(n == 0)
+                // offsets must hold at least two entries; next_offset switches between index 0 and 1.
+                if(next_offset == 0)
                 {
                     Instantiate(ringblade_prefab, offsets[0].transform.position, offsets[0].transform.rotation);
                     player_sc.amount_fragments -= 100f;
-                    n = 1;
+                    next_offset = 1;
                     t = throw_span;
                 }
                 else
                 {
                     Instantiate(ringblade_prefab, offsets[1].transform.position, offsets[1].transform.rotation);
                     player_sc.amount_fragments -= 100f;
-                    n = 0;
+                    next_offset = 0;
                     t = throw_span;
                 }
             }
