@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Ring_brade : MonoBehaviour
 {
-    GameObject parent, target;
+    GameObject own_object, target;
     float speed = 40;
     public GameObject hit_effect_prefab;
     public GameObject fragments_prefab;
@@ -25,9 +25,9 @@ public class Ring_brade : MonoBehaviour
     float emit_fragments = 10;
 
     /// <summary>
-    /// Lifetime in seconds; the ring is destroyed when it reaches zero.
+    /// In seconds; the ring is destroyed when it reaches zero.
     /// </summary>
-    float hit_count = 3;
+    float life_time = 3;
 
     int max_hit = 5;
 
@@ -40,16 +40,16 @@ public class Ring_brade : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        parent = gameObject;
-        rb = parent.transform.GetComponent<Rigidbody>();
+        own_object = gameObject;
+        rb = own_object.transform.GetComponent<Rigidbody>();
 
-        GameObject[] enemies_hit_0 = GameObject.FindGameObjectsWithTag("Enemy");
-        GameObject[] enemies_hit_1 = GameObject.FindGameObjectsWithTag("EnemyHit");
-        foreach(GameObject ene in enemies_hit_0)
+        GameObject[] tagged_enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] tagged_enemy_parts = GameObject.FindGameObjectsWithTag("EnemyHit");
+        foreach(GameObject ene in tagged_enemies)
         {
             enemies.Add(ene);
         }
-        foreach(GameObject ene in enemies_hit_1)
+        foreach(GameObject ene in tagged_enemy_parts)
         {
             enemies.Add(ene);
         }
@@ -63,7 +63,7 @@ public class Ring_brade : MonoBehaviour
         // When the target is destroyed, a new nearest one is picked from the remaining list.
         if(target != null)
         {
-            parent.transform.LookAt(target.transform.position);
+            own_object.transform.LookAt(target.transform.position);
         }else
         {
             SetTarget();
@@ -71,12 +71,12 @@ public class Ring_brade : MonoBehaviour
 
         if (can_move)
         {
-            parent.transform.Translate(0, 0, speed * Time.deltaTime);
+            own_object.transform.Translate(0, 0, speed * Time.deltaTime);
         }
 
-        hit_count -= Time.deltaTime;
+        life_time -= Time.deltaTime;
 
-        if (hit_count <= 0)
+        if (life_time <= 0)
         {
             Destroy(gameObject);
         }
@@ -159,7 +159,7 @@ public class Ring_brade : MonoBehaviour
                 }
 
                 // A small push backward away from the target after each contact.
-                rb.AddForce(-parent.transform.forward * 1, ForceMode.Impulse);
+                rb.AddForce(-own_object.transform.forward * 1, ForceMode.Impulse);
 
             }
             else
