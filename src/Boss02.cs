@@ -225,28 +225,28 @@ public class Boss02 : MonoBehaviour
         {
             parent_obj.transform.Rotate(0,0,rot_speed * Time.deltaTime * 0.5f);
         }
-        foreach(GameObject x in tails)
+        foreach(GameObject tail in tails)
         {
-            float y = x.transform.localEulerAngles.z;
+            float roll = tail.transform.localEulerAngles.z;
             if(change_sign)
             {
-                if(y > 0)
+                if(roll > 0)
                 {
                     // Past 20 degrees, the second Rotate exactly undoes this one, so the tail
                     // stops moving.
-                    x.transform.Rotate(0,0,-(y-rot_speed) * Time.deltaTime * 0.03f);
-                    if(Mathf.Abs(y) > 20)
+                    tail.transform.Rotate(0,0,-(roll-rot_speed) * Time.deltaTime * 0.03f);
+                    if(Mathf.Abs(roll) > 20)
                     {
-                        x.transform.Rotate(0,0,(y-rot_speed) * Time.deltaTime * 0.03f);
+                        tail.transform.Rotate(0,0,(roll-rot_speed) * Time.deltaTime * 0.03f);
                     }
                 }
             }
             else
             {
-                x.transform.Rotate(0,0,-(y+rot_speed) * Time.deltaTime * 0.03f);
-                if(Mathf.Abs(y) > 20)
+                tail.transform.Rotate(0,0,-(roll+rot_speed) * Time.deltaTime * 0.03f);
+                if(Mathf.Abs(roll) > 20)
                 {
-                    x.transform.Rotate(0,0,(y+rot_speed) * Time.deltaTime * 0.03f);
+                    tail.transform.Rotate(0,0,(roll+rot_speed) * Time.deltaTime * 0.03f);
                 }
             }
             
@@ -260,22 +260,22 @@ public class Boss02 : MonoBehaviour
     IEnumerator Shot_laser()
     {
         float count = 1.0f;
-        foreach(GameObject x in tails)
+        foreach(GameObject tail in tails)
         {
             if(count % 2.0f == 0)
             {
                 // GetComponentInChildren also checks the tail object itself.
-                Enemy_common E_C_sc = x.transform.GetComponentInChildren<Enemy_common>();
+                Enemy_common E_C_sc = tail.transform.GetComponentInChildren<Enemy_common>();
                 if(E_C_sc.hp > 0)
                 {
                     laser_t = 0f;
                     if(repaired)
                     {
-                        Instantiate(laser_prefab_R, x.transform.position, x.transform.rotation);
+                        Instantiate(laser_prefab_R, tail.transform.position, tail.transform.rotation);
                     }
                     else
                     {
-                        Instantiate(laser_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(laser_prefab, tail.transform.position, tail.transform.rotation);
                     }
                 }
             }
@@ -293,12 +293,12 @@ public class Boss02 : MonoBehaviour
             // missiles over 0.8 s.
             for(int i = 0; i < 2; i++)
             {
-                foreach(GameObject x in pods)
+                foreach(GameObject pod in pods)
                 {
-                    Enemy_common E_C_sc = x.transform.GetComponent<Enemy_common>();
+                    Enemy_common E_C_sc = pod.transform.GetComponent<Enemy_common>();
                     if(E_C_sc.hp > 0)
                     {
-                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, pod.transform.position, pod.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
                     }
                     
@@ -312,18 +312,18 @@ public class Boss02 : MonoBehaviour
             // pods give 72 missiles over about 10.8 s.
             for(int i = 0; i < n; i++)
             {
-                foreach(GameObject x in pods)
+                foreach(GameObject pod in pods)
                 {
-                    Enemy_common E_C_sc = x.transform.GetComponent<Enemy_common>();
+                    Enemy_common E_C_sc = pod.transform.GetComponent<Enemy_common>();
                     if(E_C_sc.hp > 0)
                     {
-                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, pod.transform.position, pod.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, pod.transform.position, pod.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, pod.transform.position, pod.transform.rotation);
                         yield return new WaitForSeconds(0.2f);
-                        Instantiate(missile_prefab, x.transform.position, x.transform.rotation);
+                        Instantiate(missile_prefab, pod.transform.position, pod.transform.rotation);
                     }
                     
                 }

@@ -116,18 +116,18 @@ public class Missile_Launcher : MonoBehaviour
         List<GameObject> targets = new List<GameObject>();
 
         // Targets are copied first so the lock-on list can change while the coroutine waits.
-        foreach(GameObject m in camera_aim_script.lockon_objects)
+        foreach(GameObject target in camera_aim_script.lockon_objects)
         {
-            targets.Add(m);
+            targets.Add(target);
         }
 
-        float total_time = targets.Count;
+        float number_of_targets = targets.Count;
         // Each shot removes an equal share of the gauge, e.g. 4 targets remove 0.25 each. With no
         // targets this is 1/0, which gives Infinity, but the loop never runs.
-        float t = 1 / total_time;
+        float gauge_per_shot = 1 / number_of_targets;
         shot_time = 1f;
 
-        foreach(GameObject m in targets)
+        foreach(GameObject target in targets)
         {
             // Needs strictly more fragments than the cost; targets that cannot be paid for are
             // skipped with no wait between them.
@@ -135,9 +135,9 @@ public class Missile_Launcher : MonoBehaviour
             {
                 GameObject missile = Instantiate(missile_prefab, transform.position, this.transform.rotation);
                 player_sc.amount_fragments -= cost;
-                missile.GetComponent<Missile01>().target_obj = m;
+                missile.GetComponent<Missile01>().target_obj = target;
 
-                shot_time -= t;
+                shot_time -= gauge_per_shot;
                 yield return new WaitForSeconds(shot_span);
             }
         }
