@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 31 to 34 and 36: Boss01, Boss02, breakable parts, stage clear and the example wheel.</summary>
+/// <summary>Boss01, Boss02, breakable parts, stage clear and the example wheel.</summary>
 public class BossTests : Stage
 {
     static Boss02 Boss => Get<Boss02>("Boss02");

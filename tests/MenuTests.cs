@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 19 to 25: creation menu, weapon creation, fragments HUD, pause, run totals, scene triggers.</summary>
+/// <summary>Creation menu, weapon creation, fragments HUD, pause, run totals, scene triggers.</summary>
 public class MenuTests : Stage
 {
     static Use_Weapon RightHand => Get<Use_Weapon>("Right hand");

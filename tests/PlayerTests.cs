@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: title, walking, thrust, boost, energy, melee, damage and the camera.</summary>
+/// <summary>Title, walking, thrust, boost, energy, melee, damage and the camera.</summary>
 public class PlayerTests : Stage
 {
     static void Near(float expected, float actual, float tolerance = 0.01f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);

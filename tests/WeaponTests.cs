@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 9 to 18: lock-on, aiming, guns, bullets, grenade, sword, missiles, ring and mega blades, skill HUD.</summary>
+/// <summary>Lock-on, aiming, guns, bullets, grenade, sword, missiles, ring and mega blades, skill HUD.</summary>
 public class WeaponTests : Stage
 {
     static Camera_aim Aim => Get<Camera_aim>("Main Camera");

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26 to 30: turrets, drones, enemy shots, floors, tutorial boxes and debris.</summary>
+/// <summary>Turrets, drones, enemy shots, floors, tutorial boxes and debris.</summary>
 public class WorldTests : Stage
 {
     static GameObject EnemyBullet => Get<Enemy_ground>("Turret").bullet_prefab;
