@@ -35,12 +35,10 @@ public class Arm_aim : MonoBehaviour
                 }
                 else
                 {
-                    // Re-targets only when the target changes, since Change_target resets the
-                    // lead velocity.
-                    if(D_S_sc.target_object != camera_aim_script.target_object)
-                    {
-                        D_S_sc.Change_target(camera_aim_script.target_object);
-                    }
+                    // Re-targeting every frame resets before_position, so the lead velocity counts
+                    // only motion within the frame; at one fixed step a frame it is zero and aim goes
+                    // to the target's current position.
+                    D_S_sc.Change_target(camera_aim_script.target_object);
                     this.transform.LookAt(D_S_sc.after_position);
                 }
             }

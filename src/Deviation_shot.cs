@@ -53,8 +53,7 @@ public class Deviation_shot : MonoBehaviour
     }
 
     /// <summary>
-    /// Resetting before_position discards the old target's motion; Arm_aim calls this when its
-    /// target changes.
+    /// Resetting before_position discards the old target's motion; Arm_aim calls this every frame.
     /// </summary>
     public void Change_target(GameObject next_target)
     {

@@ -20,4 +20,13 @@ public class ExampleTests : Stage
         Assert.Contains("Ring skill=Wait", lines[5]);
         Assert.Equal(Fragments(lines[4]) - 100, Fragments(lines[5]));
     }
+
+    [Fact]
+    public void Held_fire_kills_the_drone_locked_on_after_the_walk_in()
+    {
+        var screen = new StringWriter();
+        Program.Run(new StringReader("0.1 click=Start\n1.5 Vertical=1\n0.5\n0.02 MouseX=8\n1 Mouse0\n"), screen);
+        Assert.Equal(70, Fragments(screen.ToString().Split('\n')[4]));
+        Assert.Null(Find("Drone"));
+    }
 }

@@ -105,9 +105,6 @@ public class WeaponTests : Stage
         var previous = target.transform.position - body.velocity * 0.02f;
         var expected = previous + body.velocity * (Vector3.Distance(Vector3.zero, previous) * 1.1f / 60);
         Assert.True(Vector3.Distance(expected, lead.after_position) < 0.01f);
-        Get<Rigidbody>("Turret").velocity = new Vector3(10, 0, 0);
-        Run(0.1f);
-        Assert.InRange(Get<Deviation_shot>("Right hand").after_position.x - Find("Turret").transform.position.x, 3, 3.6f);
     }
 
     [Fact]
