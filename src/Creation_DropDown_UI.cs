@@ -46,7 +46,7 @@ public class Creation_DropDown_UI : MonoBehaviour
         int dd_value = dd.value;
         //その値を"created"にboolの値に返還して代入する
         bool created = use_weapon_sc.all_weapons[dd_value].GetComponent<Weapon_Status>().created;
-        C_B_UI_sc.Change_Text(created, dd.value);
+        C_B_UI_sc.Change_Text(created, dd_value);
         if(created == true)
         {
             use_weapon_sc.Change_Weapon(dd_value);

@@ -42,7 +42,8 @@ public class Use_ringblade : MonoBehaviour
             // Needs strictly more than 100 fragments, although a throw subtracts exactly 100.
             if(key2_pressed && player_sc.can_shot == true && player_sc.amount_fragments > 100)
             {
-                // offsets must hold at least two entries; next_offset switches between index 0 and 1.
+                // offsets must hold at least two entries; next_offset switches between index 0
+                // and 1.
                 if(next_offset == 0)
                 {
                     Instantiate(ringblade_prefab, offsets[0].transform.position, offsets[0].transform.rotation);
